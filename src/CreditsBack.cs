@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CreditsBack : Button {
+
+
+	override protected void OnButtonPressed () {
+		Application.LoadLevel("MainMenu");
+	}
+}
