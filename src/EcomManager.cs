@@ -296,7 +296,7 @@ public class EcomManager : Singleton<EcomManager> {
 	void OnRestoreTransactionsFinished(bool success) {
 		Debug.Log("Restore finished: " + success);
 		if (restoreDispatcher != null) {
-			restoreDispatcher.OnRestoreTransactionsStarted();
+			restoreDispatcher.OnRestoreTransactionsFinished(success);
 		}
 		GA.API.Design.NewEvent(string.Format("{0}:{1}", SettingsManager.Instance.EcomEvent, SettingsManager.Instance.RestoreEvent));
 		restoreDispatcher = null;

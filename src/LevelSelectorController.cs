@@ -40,6 +40,7 @@ public class LevelSelectorController : MonoBehaviour
 		}
 		for (int i = 0; i < category.Levels.Count && i < LevelButtons.Length; i++)
 		{
+			LevelButtons[i].number = i + 1;
 			LevelButtons[i].gameObject.SetActive(true);
 			if (categoryProgress != null && categoryProgress.LevelProgresses.Count > i)
 			{

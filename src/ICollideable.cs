@@ -1,0 +1,4 @@
+public interface ICollideable
+{
+	void ColliderWithBlot(BlotColliderResult param);
+}

@@ -1,0 +1,4 @@
+public interface IFlexibleUIElement
+{
+	void OnUpdateUI();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGravitySource
+{
+	Vector2 GravitationalInfluence(BlotLogic blot);
+}

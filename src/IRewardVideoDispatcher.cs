@@ -1,0 +1,11 @@
+using ChartboostSDK;
+
+public interface IRewardVideoDispatcher
+{
+	void OnShow(CBLocation location);
+	void OnDissmised(CBLocation location);
+	void OnClose(CBLocation location);
+	void OnClick(CBLocation location);
+	void OnFail(CBLocation location, CBImpressionError error);
+	void OnCompleted(CBLocation location, int rewardCount);
+}

@@ -1,0 +1,4 @@
+public interface IShapeChangeHandler
+{
+	void OnShapeChanged(Shape shape);
+}

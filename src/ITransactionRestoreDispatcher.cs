@@ -1,0 +1,5 @@
+public interface ITransactionRestoreDispatcher
+{
+	void OnRestoreTransactionsStarted();
+	void OnRestoreTransactionsFinished(bool success);
+}

@@ -1,0 +1,11 @@
+public enum LogicColor
+{
+	Red,
+	Green,
+	Blue,
+	Yellow,
+	Cyan,
+	Magenta,
+	Black,
+	White
+}
