@@ -112,6 +112,8 @@ public static class Program
 		inGameMenu.bt_hint = MenuItem<RestartButton>("RestartButton", new Vector3(3, 0, 0), inGameMenu.buttons.transform);
 		inGameMenu.bt_sound.GetComponent<SoundButton>().cross = Make("Cross", new Vector3(-3, 0, 0), inGameMenu.bt_sound.transform);
 		inGameMenu.bt_music.GetComponent<MusicButton>().cross = Make("Cross", new Vector3(-1, 0, 0), inGameMenu.bt_music.transform);
+		inGameMenu.bt_sound.GetComponent<SoundButton>().cross.AddComponent<SpriteRenderer>();
+		inGameMenu.bt_music.GetComponent<MusicButton>().cross.AddComponent<SpriteRenderer>();
 		inGameMenu.bt_hint.GetComponent<RestartButton>().Pulse = new MonoBehaviour[0];
 
 		MenuItem<MenuButton>("MenuButton", new Vector3(-5, 9, 0), null).GetComponent<MenuButton>().Pulse = new MonoBehaviour[0];

@@ -349,7 +349,7 @@ public class BlotsLineRenderer : MonoBehaviour
 		}
 		
 		CalcUVsAt(l - 1, path_length);
-		CalcColorsAt(l - 1, path_so_far);
+		CalcColorsAt(l - 1, path_length);
 
 		if(closed) ShiftUVsAt(l - 1, _points[l - 1] - _points[l - 2]);
 		if(closed) ShiftUVsAt(0, _points[0] - _points[l - 2]);
@@ -381,7 +381,7 @@ public class BlotsLineRenderer : MonoBehaviour
 		
 		CalculateVertexAt(l - 1 , offsets[0][l - 1], offsets[1][l - 1] );
 		CalcUVsAt(l - 1, path_length);
-		CalcColorsAt(l - 1, path_so_far);
+		CalcColorsAt(l - 1, path_length);
 
 		if(closed) ShiftUVsAt(l - 1, _points[l - 1] - _points[l - 2]);
 		if(closed) ShiftUVsAt(0, _points[0] - _points[l - 2]);

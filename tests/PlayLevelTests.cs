@@ -1,4 +1,6 @@
-using System.Text;
+using System;
+using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -19,8 +21,55 @@ public class PlayLevelTests : World
 		UserProgress saved = LevelManager.BuildUserProgress(PlayerPrefs.GetString("PROGRESS"));
 		Assert.True(saved.GetCategory("categ_1").LevelProgresses[0].isPerfect);
 		Assert.True(saved.GetCategory("categ_1").LevelProgresses[1].isOpen);
+		Assert.True(GameObject.Find("/PerfectAnimator(Clone)").activeSelf);
+		Assert.False(GetField<GameObject>(game, "perfectPrefab").transform.FindChild("RateMe").gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
 		Tap(new Vector2(0, 0));
 		Assert.Equal("tutorial-2", Application.loadedLevelName);
+	}
+
+	// The last level of the fourth category, after 9 super-perfect levels and 97 saved blots.
+	[Theory]
+	[InlineData(2, 1f, false, GameController.State.GotRequiredBlot, "Complete", "")]
+	[InlineData(3, 0.5f, true, GameController.State.FinishedPerfect, "Perfect", "PERFECTIONISM_I SAVIOUR_I")]
+	[InlineData(3, 100f, false, GameController.State.FinishedSuperPerfect, "Super Perfect", "HASTE_I PERFECTIONISM_I SAVIOUR_I")]
+	public void TheLastLevelOfACategoryEndsByItsBranchAndOpensTheNextCategory(int blots, float perfectTime, bool rated,
+		GameController.State state, string result, string achievements)
+	{
+		UserProgress progress = new UserProgress { collectedBlots = 97, wasRated = rated };
+		for (int i = 0; i < 16; i++)
+		{
+			if (i % 4 == 0)
+				progress.CategoryProgessList.Add(new CategoryProgress { categoryID = "categ_" + (i / 4 + 1) });
+			progress.CategoryProgessList[i / 4].LevelProgresses.Add(new LevelProgress { isOpen = true, isComplete = i < 9, isPerfect = i < 9, isTimePerfect = i < 9 });
+		}
+		PlayerPrefs.SetString("PROGRESS", Convert.ToBase64String(LevelManager.BuildUserProgressBytes(progress)));
+		LevelManager.currentCategoryID = "categ_4";
+		LevelManager.currentLevelID = "level-4-4";
+		Host.AddScene("CategorySelector", null);
+		GameController game = null;
+		Load("level-4-4", () => { game = BuildLevel(blots, 2, 3); game.perfectTime = perfectTime; });
+		Host.Run(0.5f);
+
+		DragBlotsIn(game);
+
+		Assert.Equal(state, game.state);
+		bool perfect = state != GameController.State.GotRequiredBlot, super = state == GameController.State.FinishedSuperPerfect;
+		LevelProgress level = LevelManager.BuildUserProgress(PlayerPrefs.GetString("PROGRESS")).GetCategory("categ_4").LevelProgresses[3];
+		Assert.Equal((true, perfect, super), (level.isComplete, level.isPerfect, level.isTimePerfect));
+		Transform animator = GetField<GameObject>(game, "perfectPrefab").transform;
+		Assert.Equal(perfect, animator.gameObject.activeSelf);
+		Assert.Equal(perfect && !rated, animator.FindChild("RateMe").gameObject.activeInHierarchy);
+		Assert.Equal(super, GetField<GameObject>(game, "superPerfectPrefab").activeSelf);
+		Assert.Equal(achievements, string.Join(" ", ((PlayGamesPlatform)Social.Active).ReportedProgress.Keys
+			.Select(k => k.Replace("ACHIEVEMENT_ID_", "")).OrderBy(k => k)));
+		Assert.Contains(GA_Queue.Events, e => e.Name == "Categories:Open:categ_5");
+
+		Tap(GameObject.Find("/UI_Next/NextButton").transform);
+
+		Assert.Equal(4, GA_Queue.Events.Count(e => e.Name.Contains(":Result ")));
+		Assert.Equal(4, GA_Queue.Events.Count(e => e.Name.EndsWith(":" + result)));
+		Assert.Equal("CategorySelector", Application.loadedLevelName);
+		Assert.Empty(Host.Errors);
 	}
 }

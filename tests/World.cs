@@ -123,6 +123,8 @@ public abstract class World : IDisposable
 		RestartButton restart = MakeButton<RestartButton>("RestartButton", new Vector3(3, 0, 0), menu.buttons.transform);
 		sound.cross = Make("Cross", sound.transform.position, sound.transform);
 		music.cross = Make("Cross", music.transform.position, music.transform);
+		sound.cross.AddComponent<SpriteRenderer>();
+		music.cross.AddComponent<SpriteRenderer>();
 		sound.musicButton = music;
 		restart.Pulse = new MonoBehaviour[] { restart.gameObject.AddComponent<HeartbeatPulse>() };
 		restart.Pulse[0].enabled = false;

@@ -56,9 +56,11 @@ namespace ChartboostSDK
 		private List<Action> queued = new List<Action>();
 		private List<Action> due = new List<Action>();
 
+		// As the SDK, one instance: a later one (a scene loaded again) leaves the first in place.
 		void Awake()
 		{
-			instance = this;
+			if (instance == null)
+				instance = this;
 		}
 
 		// What was asked before the last Update is answered now: always on a later frame than the call.

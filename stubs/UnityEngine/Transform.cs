@@ -51,6 +51,7 @@ namespace UnityEngine
 			set
 			{
 				if (ReferenceEquals(m_Parent, value)) return;
+				for (var t = value; t != null; t = t.m_Parent) if (ReferenceEquals(t, this)) return; // a cycle: Unity ignores it
 				Vector3 pos = position, scale = lossyScale;
 				Quaternion rot = rotation;
 				if (m_Parent != null) m_Parent.m_Children.Remove(this);

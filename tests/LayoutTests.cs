@@ -1,0 +1,56 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LayoutTests : World
+{
+	[Fact]
+	public void UIManagerFitsTheCameraAndLaysOutTheFlexibleElements()
+	{
+		Camera cam = null;
+		AlignerScript corner = null;
+		GameObject[] grid = null;
+		HorizontalLine line = null;
+		Transform layer = null;
+		Load("level", () =>
+		{
+			cam = MakeCamera();
+			cam.gameObject.AddComponent<FPSCounter>().enabled = false;
+			cam.gameObject.AddComponent<UIManager>();
+			corner = Make("Corner", new Vector3(0, 0, 3)).AddComponent<AlignerScript>();
+			corner.aligmentType = AlignerScript.AligmentType.AlignToUpperRight;
+			GridAligner aligner = Make("Grid").AddComponent<GridAligner>();
+			aligner.rowCount = aligner.columeCount = 2;
+			aligner.alignObjects = grid = new[] { Make("A"), Make("B"), Make("C") };
+			line = Make("Line", new Vector3(1, 2, 0)).AddComponent<HorizontalLine>();
+			layer = Make("Layer", new Vector3(0, 0, 5), Make("FinalBackground").transform).transform;
+		});
+		UIManager ui = cam.GetComponent<UIManager>();
+		Vector2 ul = new Vector2(-5.7553f, 10.2316f), ur = new Vector2(5.7553f, 10.2316f), ll = -ur, lr = -ul;
+
+		Assert.Equal(10.2316f, cam.orthographicSize, 3);
+		Assert.Equal(new[] { ul, ur, ll, lr }, new[] { ui.upperLeft, ui.upperRight, ui.lowerLeft, ui.lowerRight }, new Near());
+		Assert.Equal(160f, ui.DPI);
+		GameObject limit = GameObject.Find("LimitingCollider");
+		Assert.Equal(new[] { ur, ul, ll, lr, ur }, limit.GetComponent<EdgeCollider2D>().points, new Near());
+		Assert.Equal(LayerMask.NameToLayer("UniversalCollider"), limit.layer);
+		Assert.Equal(new Vector3(ur.x, ur.y, 3), corner.transform.position, new Near());
+		Assert.Equal(new[] { ul, ur, ll }, grid.Select(g => (Vector2)g.transform.position), new Near());
+		Assert.Equal(new[] { new Vector2(ul.x, 0), new Vector2(ur.x - 2, 0) }, line.points, new Near());
+		Assert.Equal(0, GameObject.Find("FinalBackground").transform.childCount);
+		Assert.True(layer.parent.GetComponent<ParallaxTesto>() != null);
+
+		Host.Acceleration = new Vector3(0.4f, -0.2f, 0);
+		Host.Run(0.6f);
+		Assert.Equal(new Vector3(0.2f, 0.1f, 5), layer.position, new Near());
+		Assert.Empty(Host.Errors);
+	}
+
+	class Near : System.Collections.Generic.IEqualityComparer<Vector2>, System.Collections.Generic.IEqualityComparer<Vector3>
+	{
+		public bool Equals(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-3f; }
+		public bool Equals(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-3f; }
+		public int GetHashCode(Vector2 v) { return 0; }
+		public int GetHashCode(Vector3 v) { return 0; }
+	}
+}
