@@ -14,40 +14,125 @@ public static class Program
 		Host.AddScene("LevelSelector", null);
 		foreach (Category category in ((GameObject)Resources.Load("LevelManager")).GetComponent<LevelManager>().Categories)
 			foreach (LevelInfo level in category.Levels)
-				Host.AddScene(level.Scene, level.Scene == "tutorial-1" ? (Action)BuildTutorial1 : null);
+				Host.AddScene(level.Scene, level.Scene == "tutorial-1" ? (Action)(() => BuildLevel(3, 2, 3)) : null);
 
 		Application.LoadLevel(0);
 		Host.Run(0.5f);
-		Tap(GameObject.Find("StartButton").transform.position);
+		Tap(GameObject.Find("StartButton").transform);
 		Console.WriteLine("After Start: " + Application.loadedLevelName);
 
 		LevelManager.Instance.GoToLevel("categ_1", 0);
 		Host.Run(0.5f);
 		GameController game = GameController.Instance;
-		Vector2 from = GameObject.Find("BlotSpawner").transform.position;
-		Vector2 to = GameObject.Find("Hole").transform.position;
+		DragBlotsIn(game);
+		Host.Run(1f);
+
+		Console.WriteLine("Blots collected: " + game.blotCollected + " (required " + game.blotRequired + ", perfect " + game.blotPerfect + ")");
+		Console.WriteLine("Game state: " + game.state);
+		Console.WriteLine("Saved progress: " + Encoding.UTF8.GetString(Convert.FromBase64String(PlayerPrefs.GetString("PROGRESS"))));
+		Tap(GameObject.Find("Hole").transform);
+		Console.WriteLine("After the last tap: " + Application.loadedLevelName);
+	}
+
+	public static void BuildMainMenu()
+	{
+		Make("SocialManager").AddComponent<SocialManager>();
+		Make("EcomManager").AddComponent<EcomManager>();
+		MakeCamera();
+		StartButton start = MakeButton<StartButton>("StartButton", Vector3.zero);
+		start.popper = Make("Popper", Vector3.zero, start.transform);
+	}
+
+	public static GameObject Make(string name, Vector3 position = default(Vector3), Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		if (parent != null)
+			go.transform.parent = parent;
+		return go;
+	}
+
+	public static Camera MakeCamera()
+	{
+		GameObject go = Make("Main Camera", new Vector3(0, 0, -10));
+		go.tag = "MainCamera";
+		Camera cam = go.AddComponent<Camera>();
+		cam.orthographic = true;
+		return cam;
+	}
+
+	// A button object with its collider and renderer, as the scenes hold them.
+	public static T MakeButton<T>(string name, Vector3 position, Transform parent = null) where T : Component
+	{
+		GameObject go = Make(name, position, parent);
+		go.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
+		go.AddComponent<SpriteRenderer>();
+		return go.AddComponent<T>();
+	}
+
+	// A level scene: camera with UIManager, GameController, a spawner of green blots below a green
+	// hole, the in-game menu with its buttons, the menu button and /UI_Next/NextButton.
+	public static GameController BuildLevel(int blots, int required, int perfect)
+	{
+		Camera cam = MakeCamera();
+		cam.gameObject.AddComponent<FPSCounter>().enabled = false;
+		cam.gameObject.AddComponent<UIManager>();
+		GameObject controller = Make("GameController");
+		controller.AddComponent<LevelSolution>();
+		GameController game = controller.AddComponent<GameController>();
+		game.blotRequired = required;
+		game.blotPerfect = perfect;
+		BlotSpawner spawner = Make("BlotSpawner", new Vector3(0, -5, 0)).AddComponent<BlotSpawner>();
+		spawner.blotsCount = blots;
+		spawner.blotsColor = LogicColor.Green;
+		GameObject hole = Make("Hole", new Vector3(0, 5, 0));
+		foreach (string part in new[] { "vortrex_core", "vortrex_spiralo" })
+			Make(part, hole.transform.position, hole.transform).AddComponent<SpriteRenderer>();
+		Make("Particle System", hole.transform.position, hole.transform).AddComponent<ParticleSystem>();
+		hole.AddComponent<HoleLogic>().color = LogicColor.Green;
+		InGameMenu menu = Make("InGameMenu").AddComponent<InGameMenu>();
+		menu.background = Make("Background", Vector3.zero, menu.transform);
+		menu.buttons = Make("Buttons", Vector3.zero, menu.transform);
+		SoundButton sound = MakeButton<SoundButton>("SoundButton", new Vector3(-3, 0, 0), menu.buttons.transform);
+		MusicButton music = MakeButton<MusicButton>("MusicButton", new Vector3(-1, 0, 0), menu.buttons.transform);
+		RestartButton restart = MakeButton<RestartButton>("RestartButton", new Vector3(3, 0, 0), menu.buttons.transform);
+		sound.cross = Make("Cross", sound.transform.position, sound.transform);
+		music.cross = Make("Cross", music.transform.position, music.transform);
+		sound.cross.AddComponent<SpriteRenderer>();
+		music.cross.AddComponent<SpriteRenderer>();
+		sound.musicButton = music;
+		restart.Pulse = new MonoBehaviour[] { restart.gameObject.AddComponent<HeartbeatPulse>() };
+		restart.Pulse[0].enabled = false;
+		menu.bt_sound = sound.gameObject;
+		menu.bt_music = music.gameObject;
+		menu.bt_back = MakeButton<BackButton>("BackButton", new Vector3(1, 0, 0), menu.buttons.transform).gameObject;
+		menu.bt_hint = restart.gameObject;
+		MenuButton menuButton = MakeButton<MenuButton>("MenuButton", new Vector3(-5, 9, 0));
+		menuButton.Pulse = new MonoBehaviour[] { menuButton.gameObject.AddComponent<HeartbeatPulse>() };
+		menuButton.Pulse[0].enabled = false;
+		MakeButton<NextButton>("NextButton", new Vector3(5, 9, 0), Make("UI_Next").transform);
+		return game;
+	}
+
+	// Drags the gravity point from the blots to the hole and holds it there until they are in.
+	public static void DragBlotsIn(GameController game)
+	{
+		Vector2 from = new Vector2(0, -5), to = new Vector2(0, 5);
 		Touch(TouchPhase.Began, from);
 		for (float t = 0f; t <= 1f; t += 0.002f)
 			Touch(TouchPhase.Moved, Vector2.Lerp(from, to, t));
 		for (int i = 0; i < 1200 && game.blotCollected < game.blotPerfect; i++)
 			Touch(TouchPhase.Stationary, to);
 		Touch(TouchPhase.Ended, to);
-		Host.Run(1f);
-
-		Console.WriteLine("Blots collected: " + game.blotCollected + " (required " + game.blotRequired + ", perfect " + game.blotPerfect + ")");
-		Console.WriteLine("Game state: " + game.state);
-		Console.WriteLine("Saved progress: " + Encoding.UTF8.GetString(Convert.FromBase64String(PlayerPrefs.GetString("PROGRESS"))));
-		Tap(to);
-		Console.WriteLine("After the last tap: " + Application.loadedLevelName);
 	}
 
-	static void Touch(TouchPhase phase, Vector2 world)
+	public static void Touch(TouchPhase phase, Vector2 world, int finger = 0)
 	{
-		Host.SetTouches(new Touch(0, Camera.main.WorldToScreenPoint(world), phase));
+		Host.SetTouches(new Touch(finger, Camera.main.WorldToScreenPoint(world), phase));
 		Host.Step();
 	}
 
-	static void Tap(Vector2 world)
+	public static void Tap(Vector2 world)
 	{
 		Vector2 screen = Camera.main.WorldToScreenPoint(world);
 		Host.SetTouches(new Touch(0, screen, TouchPhase.Began));
@@ -57,75 +142,9 @@ public static class Program
 		Host.Step();
 	}
 
-	static GameObject Make(string name, Vector3 position, Transform parent = null)
+	public static void Tap(Component button)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.position = position;
-		if (parent != null)
-			go.transform.parent = parent;
-		return go;
+		Tap(button.transform.position);
 	}
 
-	static void BuildMainMenu()
-	{
-		GameObject cam = Make("Main Camera", new Vector3(0, 0, -10));
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>().orthographic = true;
-		Make("SocialManager", Vector3.zero).AddComponent<SocialManager>();
-		GameObject start = Make("StartButton", Vector3.zero);
-		start.AddComponent<BoxCollider2D>().size = new Vector2(3, 2);
-		start.AddComponent<SpriteRenderer>();
-		start.AddComponent<StartButton>().popper = Make("Popper", Vector3.zero, start.transform);
-	}
-
-	static void BuildTutorial1()
-	{
-		GameObject cam = Make("Main Camera", new Vector3(0, 0, -10));
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>().orthographic = true;
-		cam.AddComponent<FPSCounter>().enabled = false;
-		cam.AddComponent<UIManager>();
-
-		GameObject controller = Make("GameController", Vector3.zero);
-		controller.AddComponent<LevelSolution>();
-		GameController game = controller.AddComponent<GameController>();
-		game.blotRequired = 2;
-		game.blotPerfect = 3;
-
-		BlotSpawner spawner = Make("BlotSpawner", new Vector3(0, -5, 0)).AddComponent<BlotSpawner>();
-		spawner.blotsCount = 3;
-		spawner.blotsColor = LogicColor.Green;
-
-		GameObject hole = Make("Hole", new Vector3(0, 5, 0));
-		Make("vortrex_core", hole.transform.position, hole.transform).AddComponent<SpriteRenderer>();
-		Make("vortrex_spiralo", hole.transform.position, hole.transform).AddComponent<SpriteRenderer>();
-		Make("Particle System", hole.transform.position, hole.transform).AddComponent<ParticleSystem>();
-		hole.AddComponent<HoleLogic>().color = LogicColor.Green;
-
-		GameObject menu = Make("InGameMenu", Vector3.zero);
-		InGameMenu inGameMenu = menu.AddComponent<InGameMenu>();
-		inGameMenu.background = Make("Background", Vector3.zero, menu.transform);
-		inGameMenu.buttons = Make("Buttons", Vector3.zero, menu.transform);
-		inGameMenu.bt_sound = MenuItem<SoundButton>("SoundButton", new Vector3(-3, 0, 0), inGameMenu.buttons.transform);
-		inGameMenu.bt_music = MenuItem<MusicButton>("MusicButton", new Vector3(-1, 0, 0), inGameMenu.buttons.transform);
-		inGameMenu.bt_back = MenuItem<BackButton>("BackButton", new Vector3(1, 0, 0), inGameMenu.buttons.transform);
-		inGameMenu.bt_hint = MenuItem<RestartButton>("RestartButton", new Vector3(3, 0, 0), inGameMenu.buttons.transform);
-		inGameMenu.bt_sound.GetComponent<SoundButton>().cross = Make("Cross", new Vector3(-3, 0, 0), inGameMenu.bt_sound.transform);
-		inGameMenu.bt_music.GetComponent<MusicButton>().cross = Make("Cross", new Vector3(-1, 0, 0), inGameMenu.bt_music.transform);
-		inGameMenu.bt_sound.GetComponent<SoundButton>().cross.AddComponent<SpriteRenderer>();
-		inGameMenu.bt_music.GetComponent<MusicButton>().cross.AddComponent<SpriteRenderer>();
-		inGameMenu.bt_hint.GetComponent<RestartButton>().Pulse = new MonoBehaviour[0];
-
-		MenuItem<MenuButton>("MenuButton", new Vector3(-5, 9, 0), null).GetComponent<MenuButton>().Pulse = new MonoBehaviour[0];
-		MenuItem<NextButton>("NextButton", new Vector3(5, 9, 0), Make("UI_Next", Vector3.zero).transform);
-	}
-
-	static GameObject MenuItem<T>(string name, Vector3 position, Transform parent) where T : Button
-	{
-		GameObject go = Make(name, position, parent);
-		go.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent<T>();
-		return go;
-	}
 }

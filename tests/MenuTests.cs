@@ -2,6 +2,7 @@ using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class MenuTests : World
 {
@@ -13,16 +14,9 @@ public class MenuTests : World
 
 	static StartButton MainMenu()
 	{
-		StartButton start = null;
-		Load("MainMenu", () =>
-		{
-			Menu();
-			Make("EcomManager").AddComponent<EcomManager>();
-			start = MakeButton<StartButton>("StartButton", Vector3.zero);
-			start.popper = Make("Popper", Vector3.zero, start.transform);
-		});
+		Load("MainMenu", BuildMainMenu);
 		Host.Run(0.1f);
-		return start;
+		return Object.FindObjectOfType<StartButton>();
 	}
 
 	static AboutButton About()
