@@ -42,9 +42,16 @@ public class SelectorTests : World
 	[Fact]
 	public void PressingAnOpenCategoryLoadsItsLevelSelector()
 	{
-		CategoryButton[] buttons = Categories(2).CategoryButtons;
+		CategorySelectorController selector = Categories(2);
+		CategoryButton[] buttons = selector.CategoryButtons;
+		Animator camera = Camera.main.GetComponent<Animator>();
 
 		Assert.Equal("OOCCCCCC", string.Concat(buttons.Select(b => b.State.ToString()[0])));
+		Assert.Equal(new[] { "CameraPage1" }, camera.crossFades);
+		selector.SwipeLeft();
+		selector.SwipeLeft();
+		selector.SwipeRight();
+		Assert.Equal(new[] { "P2", "P1" }, camera.triggers);
 		Tap(buttons[2]);
 		Assert.Equal("CategorySelector", Application.loadedLevelName);
 		Tap(buttons[1]);
