@@ -43,7 +43,7 @@ public class TouchDispatcher : Singleton<TouchDispatcher>
 		foreach (ITouchTargetedDelegate target in targetedDelegates.ToArray())
 		{
 			TouchInfo info;
-			if (!IsAlive(target, out info) || !IsAwake(target))
+			if (!IsAlive(target, out info))
 				continue;
 			if (info.numberHandledTouches >= (info.isInMultiTouchMode ? info.fingerId.Length : 1))
 				continue;
@@ -89,13 +89,6 @@ public class TouchDispatcher : Singleton<TouchDispatcher>
 			return false;
 		}
 		return true;
-	}
-
-	// New touches go only to delegates that are enabled on active objects, as Unity's callbacks.
-	private static bool IsAwake(ITouchTargetedDelegate target)
-	{
-		var behaviour = target as MonoBehaviour;
-		return behaviour == null || (behaviour.enabled && behaviour.gameObject.activeInHierarchy);
 	}
 
 	private static void Release(TouchInfo info, int fingerId)

@@ -42,7 +42,7 @@ public class InGameMenuTests : World
 		Assert.Equal(GameController.State.Paused, game.state);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(menu.buttons.activeSelf && menu.background.activeSelf);
-		Assert.False(GameObject.Find("UI_Next").transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(GameObject.Find("UI_Next").transform.FindChild("NextButton").gameObject.activeSelf);
 		Assert.Equal(1f, menu.bt_hint.renderer.material.GetFloat("_Phase"));
 		Host.Run(1.1f);
 		Assert.Equal(0f, menu.bt_sound.renderer.material.GetFloat("_Phase"));
@@ -52,6 +52,8 @@ public class InGameMenuTests : World
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(menu.buttons.activeSelf || menu.background.activeSelf);
 		Assert.Null(game.mainPoint);
+		Tap(menu.bt_back.transform.position);
+		Assert.Equal("tutorial-1", Application.loadedLevelName);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -71,7 +73,7 @@ public class InGameMenuTests : World
 	{
 		Level(3, 2, 3);
 		TapOn("MenuButton");
-		GameObject soundCross = menu.bt_sound.transform.GetChild(0).gameObject, musicCross = menu.bt_music.transform.GetChild(0).gameObject;
+		GameObject soundCross = menu.bt_sound.GetComponent<SoundButton>().cross, musicCross = menu.bt_music.GetComponent<MusicButton>().cross;
 		foreach (var (button, sound, music) in new[] { ("SoundButton", 0, 0), ("MusicButton", 0, 0), ("SoundButton", 1, 0), ("MusicButton", 1, 1) })
 		{
 			TapOn(button);
@@ -146,7 +148,7 @@ public class InGameMenuTests : World
 		Level(3, 2, 3, null, 0.5f);
 		UIFader fader = Object.FindObjectOfType<UIFader>();
 		Material faded = fader.fade_mats[0];
-		GameObject arrow = GameObject.Find("UI_Next").transform.GetChild(0).GetChild(0).gameObject;
+		GameObject arrow = GameObject.Find("UI_Next").transform.FindChild("NextButton/NextButtonFill").gameObject;
 
 		Assert.False(arrow.activeSelf);
 		Assert.InRange(faded.GetFloat("_Phase"), 0.45f, 0.55f);

@@ -12,6 +12,7 @@ public class LayoutTests : World
 		GameObject[] grid = null;
 		HorizontalLine line = null;
 		Transform layer = null;
+		Screen.dpi = 0f; // a device that doesn't tell its DPI
 		Load("level", () =>
 		{
 			cam = MakeCamera();
@@ -30,7 +31,7 @@ public class LayoutTests : World
 
 		Assert.Equal(10.2316f, cam.orthographicSize, 3);
 		Assert.Equal(new[] { ul, ur, ll, lr }, new[] { ui.upperLeft, ui.upperRight, ui.lowerLeft, ui.lowerRight }, new Near());
-		Assert.Equal(160f, ui.DPI);
+		Assert.Equal(213.9375f, ui.DPI, 2);
 		GameObject limit = GameObject.Find("LimitingCollider");
 		Assert.Equal(new[] { ur, ul, ll, lr, ur }, limit.GetComponent<EdgeCollider2D>().points, new Near());
 		Assert.Equal(LayerMask.NameToLayer("UniversalCollider"), limit.layer);

@@ -11,12 +11,22 @@ public class PlayLevelTests : World
 	{
 		Host.AddScene("tutorial-2", null);
 		GameController game = null;
-		Load("tutorial-1", () => game = BuildLevel(3, 2, 3));
+		Load("tutorial-1", () =>
+		{
+			game = BuildLevel(3, 2, 3);
+			BlotSpawner red = Make("RedSpawner", new Vector3(0.3f, -5, 0)).AddComponent<BlotSpawner>();
+			red.blotsCount = 1;
+			red.blotsColor = LogicColor.Red;
+		});
 		Host.Run(0.5f);
 
 		DragBlotsIn(game);
 
 		Assert.Equal(3, game.blotCollected);
+		BlotLogic other = game.blots.Single();
+		Assert.Equal(LogicColor.Red, other.color);
+		Assert.True(other.state.isNormal());
+		Assert.InRange(Vector2.Distance(other.transform.position, new Vector2(0, 5)), 0.8f, 3f);
 		Assert.Equal(GameController.State.FinishedPerfect, game.state);
 		UserProgress saved = LevelManager.BuildUserProgress(PlayerPrefs.GetString("PROGRESS"));
 		Assert.True(saved.GetCategory("categ_1").LevelProgresses[0].isPerfect);

@@ -136,6 +136,7 @@ public class SelectorTests : World
 		LevelButton[] buttons = Levels("POO");
 
 		Assert.Equal("POOC", States(buttons));
+		Assert.True(buttons[2].GetComponent<HeartbeatPulse>().enabled);
 		Assert.Equal(new[] { false, true, false }, new[] { "bg1", "bg2", "bg3" }.Select(n => GameObject.Find(n) != null));
 		Tap(buttons[3]);
 		Assert.Equal("LevelSelector", Application.loadedLevelName);
@@ -145,7 +146,6 @@ public class SelectorTests : World
 	}
 
 	[Theory]
-	[InlineData("POO", 2)]
 	[InlineData("PPOP", 2)]
 	[InlineData("SPPS", 1)]
 	public void TheLevelToPlayNextPulses(string levels, int pulsing)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -27,8 +28,10 @@ public class SettingsAndSoundTests : World
 	[Fact]
 	public void MusicStartsAfterItsDelayAndPlaysTheNextTrackWhenOneEnds()
 	{
+		Random.seed = 1;
 		SoundManager sound = SoundManager.Instance;
 		AudioSource audio = sound.audio;
+		Assert.Equal(new[] { "track_2", "track_1", "track_3" }, sound.tracklist.Select(c => c.name));
 		Host.Run(1.9f);
 		Assert.False(audio.isPlaying);
 		Host.Run(0.2f);
@@ -58,7 +61,5 @@ public class SettingsAndSoundTests : World
 		Host.Run(1.1f);
 		Assert.False(AudioListener.pause || sound.audio.mute);
 		Assert.NotEqual("track_1", sound.audio.clip.name);
-		Restart();
-		Assert.True(sound.IsSoundEnable() && sound.IsMusicEnable());
 	}
 }

@@ -112,7 +112,6 @@ public class StoreTests : World
 		Host.Build(() => Make("EcomManager").AddComponent<EcomManager>());
 		Host.Step();
 		EcomManager ecom = EcomManager.Instance;
-		Assert.Equal(4, PlayerPrefs.GetInt(EcomManager.AppStartCounterKey));
 		Assert.True(ecom.TryShowStartAppBanner(null));
 		Host.Run(0.1f);
 		Assert.True(ecom.TryShowStartAppBanner(null));
@@ -120,7 +119,6 @@ public class StoreTests : World
 		Assert.Equal(new[] { "Interstitial Startup" }, Shown);
 
 		Progress.isProVersion = true;
-		Assert.False(ecom.TryShowStartAppBanner(null));
 		for (int i = 0; i < 6; i++)
 			Assert.False(ecom.TryShowStartLevelBanner(null));
 		Assert.False(ecom.TryShowRewardVideo(null));

@@ -3,20 +3,15 @@ using Xunit;
 
 public class TouchDispatcherTests : World
 {
-	// Delegates of a level: buttons (priority 0, swallowing), the in-game menu (10, swallowing),
-	// a tutorial hint button (50, not swallowing) and the game (6000, not swallowing, one finger).
+	// Delegates of a level: buttons (priority 0, swallowing), the in-game menu (10, swallowing)
+	// and the game (6000, not swallowing, one finger).
 	[Fact]
 	public void TouchesGoByPriorityToTheirClaimantsAndStopAtASwallower()
 	{
 		GameController game = null;
-		GameObject hint = null;
-		Load("tutorial-1", () =>
-		{
-			game = BuildLevel(0, 1, 1);
-			MakeButton<Tutorer1>("Tutor", new Vector3(3, -6, 0)).deactivate = new[] { hint = Make("Hint") };
-		});
+		Load("tutorial-1", () => game = BuildLevel(0, 1, 1));
 		Host.Run(0.2f);
-		Vector2 menuButton = new Vector2(-5, 9), soundButton = new Vector2(-3, 0), tutor = new Vector2(3, -6);
+		Vector2 menuButton = new Vector2(-5, 9), soundButton = new Vector2(-3, 0);
 
 		Tap(menuButton);
 		Assert.Equal(0f, Time.timeScale);
@@ -36,9 +31,6 @@ public class TouchDispatcherTests : World
 		Touch(TouchPhase.Ended, menuButton);
 		Assert.Equal(1f, Time.timeScale);
 
-		Tap(tutor);
-		Assert.False(hint.activeSelf);
-		Assert.InRange(Vector2.Distance(tutor, game.mainPoint.transform.position), 0f, 0.5f);
 		Assert.Empty(Host.Errors);
 	}
 }

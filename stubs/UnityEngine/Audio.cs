@@ -14,8 +14,6 @@ namespace UnityEngine
 		static bool _pause;
 		static float pausedAt, pausedTotal;
 
-		public static float volume = 1f;
-
 		public static bool pause
 		{
 			get { return _pause; }
@@ -31,7 +29,7 @@ namespace UnityEngine
 		internal static float clock { get { return (_pause ? pausedAt : Time.unscaledTime) - pausedTotal; } }
 
 		// Called by Host.Reset.
-		internal static void Reset() { _pause = false; pausedAt = pausedTotal = 0; volume = 1f; }
+		internal static void Reset() { _pause = false; pausedAt = pausedTotal = 0; }
 	}
 
 	public class AudioSource : Behaviour

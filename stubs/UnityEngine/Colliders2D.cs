@@ -20,10 +20,11 @@ namespace UnityEngine
 			}
 		}
 
+		// A disabled or inactive collider is not in the physics world.
 		public bool OverlapPoint(Vector2 point)
 		{
 			Physics2D.Geo g = World();
-			return g != null && Physics2D.Inside(g, point);
+			return g != null && enabled && gameObject.activeInHierarchy && Physics2D.Inside(g, point);
 		}
 
 		// The shape in world space; a bare Collider2D has none.

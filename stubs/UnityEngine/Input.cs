@@ -11,19 +11,12 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> nextKeys = new HashSet<KeyCode>();
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
 		public static Vector3 acceleration { get { return Host.Acceleration; } }
 
 		internal static void BeginFrame()
 		{
-			var next = nextTouches ?? new Touch[0];
-			for (int i = 0; i < next.Length; i++)
-				foreach (var old in s_Touches)
-					if (old.fingerId == next[i].fingerId && next[i].phase != TouchPhase.Began)
-						next[i].m_PositionDelta = next[i].position - old.position;
-			s_Touches = next;
+			s_Touches = nextTouches ?? new Touch[0];
 			nextTouches = null;
 			s_Keys = nextKeys;
 			nextKeys = new HashSet<KeyCode>();
@@ -42,22 +35,18 @@ namespace UnityEngine
 	{
 		int m_FingerId;
 		Vector2 m_Position;
-		internal Vector2 m_PositionDelta;
 		TouchPhase m_Phase;
 
 		public Touch(int fingerId, Vector2 position, TouchPhase phase)
 		{
 			m_FingerId = fingerId;
 			m_Position = position;
-			m_PositionDelta = default(Vector2);
 			m_Phase = phase;
 		}
 
 		public int fingerId { get { return m_FingerId; } }
 		public Vector2 position { get { return m_Position; } }
-		public Vector2 deltaPosition { get { return m_PositionDelta; } }
 		public TouchPhase phase { get { return m_Phase; } }
-		public int tapCount { get { return 1; } }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -10,10 +10,8 @@ namespace UnityEngine
 		public Vector2 point { get; internal set; }
 		public Vector2 normal { get; internal set; }
 		public float fraction { get; internal set; }
-		public float distance { get; internal set; }
 		public Collider2D collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics2D
@@ -37,7 +35,7 @@ namespace UnityEngine
 				Vector2 n;
 				if (g != null && Cast(g, start, d, len, out t, out n))
 					hits.Add(new RaycastHit2D { point = new Vector2(start.x + d.x * t, start.y + d.y * t), normal = n,
-						fraction = t, distance = t * len, collider = col });
+						fraction = t, collider = col });
 			}
 			hits.Sort((a, b) => a.fraction.CompareTo(b.fraction));
 			int count = Math.Min(hits.Count, results.Length);

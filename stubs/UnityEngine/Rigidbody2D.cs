@@ -4,13 +4,9 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public float gravityScale = 1f;
-		public bool isKinematic;
-		public bool fixedAngle;
 		Vector2 force;
 
 		public void AddForce(Vector2 force)
@@ -21,28 +17,19 @@ namespace UnityEngine
 		// Box2D's order: forces and gravity into velocity, damping, then velocity into position.
 		internal void Step(float dt)
 		{
-			if (!isKinematic)
-			{
-				Vector2 g = Physics2D.gravity;
-				velocity = new Vector2(velocity.x + (force.x / mass + g.x * gravityScale) * dt,
-					velocity.y + (force.y / mass + g.y * gravityScale) * dt);
-				float k = 1f / (1f + dt * drag);
-				velocity = new Vector2(velocity.x * k, velocity.y * k);
-				angularVelocity *= 1f / (1f + dt * angularDrag);
-			}
+			Vector2 g = Physics2D.gravity;
+			velocity = new Vector2(velocity.x + (force.x / mass + g.x * gravityScale) * dt,
+				velocity.y + (force.y / mass + g.y * gravityScale) * dt);
+			float k = 1f / (1f + dt * drag);
+			velocity = new Vector2(velocity.x * k, velocity.y * k);
 			force = new Vector2(0f, 0f);
 			if (velocity.x != 0f || velocity.y != 0f)
 				transform.position = transform.position + new Vector3(velocity.x * dt, velocity.y * dt, 0f);
-			if (!fixedAngle && angularVelocity != 0f)
-				transform.Rotate(0f, 0f, angularVelocity * dt);
 		}
 	}
 
 	public class PhysicsMaterial2D : Object
 	{
-		public float bounciness;
-		public float friction = 0.4f;
-
 		public PhysicsMaterial2D()
 		{
 		}
