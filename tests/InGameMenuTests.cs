@@ -44,8 +44,10 @@ public class InGameMenuTests : World
 		Assert.True(menu.buttons.activeSelf && menu.background.activeSelf);
 		Assert.False(GameObject.Find("UI_Next").transform.FindChild("NextButton").gameObject.activeSelf);
 		Assert.Equal(1f, menu.bt_hint.renderer.material.GetFloat("_Phase"));
+		Vector3 blot = game.blots[0].transform.position;
 		Host.Run(1.1f);
 		Assert.Equal(0f, menu.bt_sound.renderer.material.GetFloat("_Phase"));
+		Assert.Equal(blot, game.blots[0].transform.position);
 
 		Tap(new Vector2(0, -3));
 		Assert.Equal(GameController.State.Normal, game.state);
