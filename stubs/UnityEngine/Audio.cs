@@ -35,7 +35,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
 		public bool mute;
 		public bool loop;
 		bool playing;

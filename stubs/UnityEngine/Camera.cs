@@ -8,7 +8,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 
 		// First active enabled camera tagged MainCamera, else the first active enabled camera.
 		public static Camera main
@@ -26,10 +25,7 @@ namespace UnityEngine
 			}
 		}
 
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
-		public float pixelWidth { get { return Screen.width; } }
-		public float pixelHeight { get { return Screen.height; } }
 
 		// World units per pixel at distance z in front of the camera.
 		float UnitsPerPixel(float z)
@@ -67,19 +63,18 @@ namespace UnityEngine
 
 		public static int width { get { return _width; } }
 		public static int height { get { return _height; } }
-		public static bool fullScreen;
 		public static float dpi = 160f;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			_width = width; _height = height; fullScreen = fullscreen;
+			_width = width; _height = height;
 		}
 
 		// Called by Host.Reset.
 		internal static void Reset()
 		{
-			_width = 1280; _height = 720; fullScreen = false; dpi = 160f; sleepTimeout = SleepTimeout.SystemSetting;
+			_width = 1280; _height = 720; dpi = 160f; sleepTimeout = SleepTimeout.SystemSetting;
 		}
 	}
 }

@@ -70,7 +70,6 @@ namespace UnityEngine
 			set { _points = (Vector2[])value.Clone(); }
 		}
 
-		public int pointCount { get { return _points.Length; } }
 
 		internal override Physics2D.Geo World()
 		{

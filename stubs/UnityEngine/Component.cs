@@ -69,6 +69,5 @@ namespace UnityEngine
 			return PlayerLoop.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, null); }
 	}
 }

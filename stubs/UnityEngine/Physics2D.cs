@@ -23,8 +23,8 @@ namespace UnityEngine
 
 		public static int LinecastNonAlloc(Vector2 start, Vector2 end, RaycastHit2D[] results, int layerMask)
 		{
-			Vector2 d = new Vector2(end.x - start.x, end.y - start.y);
-			float len = (float)Math.Sqrt(Dot(d, d));
+			Vector2 d = end - start;
+			float len = d.magnitude;
 			List<RaycastHit2D> hits = new List<RaycastHit2D>();
 			if (len == 0f)
 				return 0;
@@ -34,7 +34,7 @@ namespace UnityEngine
 				float t;
 				Vector2 n;
 				if (g != null && Cast(g, start, d, len, out t, out n))
-					hits.Add(new RaycastHit2D { point = new Vector2(start.x + d.x * t, start.y + d.y * t), normal = n,
+					hits.Add(new RaycastHit2D { point = start + d * t, normal = n,
 						fraction = t, collider = col });
 			}
 			hits.Sort((a, b) => a.fraction.CompareTo(b.fraction));
@@ -135,13 +135,13 @@ namespace UnityEngine
 		internal static bool Inside(Geo g, Vector2 q)
 		{
 			if (g.r >= 0f)
-				return Dist2(q, g.c) <= g.r * g.r;
+				return (q - g.c).sqrMagnitude <= g.r * g.r;
 			if (!g.closed || g.p.Length < 3)
 				return false;
 			bool pos = false, neg = false;
 			for (int i = 0; i < g.Segments; i++)
 			{
-				float c = Cross(Sub(g.B(i), g.A(i)), Sub(q, g.A(i)));
+				float c = Cross(g.B(i) - g.A(i), q - g.A(i));
 				pos |= c > 0f;
 				neg |= c < 0f;
 			}
@@ -161,8 +161,8 @@ namespace UnityEngine
 			}
 			if (g.r >= 0f)
 			{
-				Vector2 f = Sub(s, g.c);
-				float a = Dot(d, d), b = 2f * Dot(f, d), c = Dot(f, f) - g.r * g.r, disc = b * b - 4f * a * c;
+				Vector2 f = s - g.c;
+				float a = Vector2.Dot(d, d), b = 2f * Vector2.Dot(f, d), c = Vector2.Dot(f, f) - g.r * g.r, disc = b * b - 4f * a * c;
 				if (disc < 0f)
 					return false;
 				t = (-b - (float)Math.Sqrt(disc)) / (2f * a);
@@ -173,14 +173,14 @@ namespace UnityEngine
 			}
 			for (int i = 0; i < g.Segments; i++)
 			{
-				Vector2 e = Sub(g.B(i), g.A(i));
+				Vector2 e = g.B(i) - g.A(i);
 				float tt, u;
 				if (Intersect(s, d, g.A(i), e, out tt, out u) && tt < t)
 				{
 					t = tt;
-					float el = (float)Math.Sqrt(Dot(e, e));
+					float el = e.magnitude;
 					n = new Vector2(-e.y / el, e.x / el);
-					if (Dot(n, d) > 0f)
+					if (Vector2.Dot(n, d) > 0f)
 						n = new Vector2(-n.x, -n.y);
 				}
 			}
@@ -190,7 +190,7 @@ namespace UnityEngine
 		static bool Overlap(Geo a, Geo b)
 		{
 			if (a.r >= 0f && b.r >= 0f)
-				return Dist2(a.c, b.c) < (a.r + b.r) * (a.r + b.r);
+				return (a.c - b.c).sqrMagnitude < (a.r + b.r) * (a.r + b.r);
 			if (b.r >= 0f)
 			{
 				Geo x = a;
@@ -210,7 +210,7 @@ namespace UnityEngine
 				for (int j = 0; j < b.Segments; j++)
 				{
 					float t, u;
-					if (Intersect(a.A(i), Sub(a.B(i), a.A(i)), b.A(j), Sub(b.B(j), b.A(j)), out t, out u))
+					if (Intersect(a.A(i), a.B(i) - a.A(i), b.A(j), b.B(j) - b.A(j), out t, out u))
 						return true;
 				}
 			return b.p.Length > 0 && Inside(a, b.p[0]) || a.p.Length > 0 && Inside(b, a.p[0]);
@@ -223,7 +223,7 @@ namespace UnityEngine
 			t = u = 0f;
 			if (Math.Abs(den) < 1e-12f)
 				return false;
-			Vector2 w = Sub(q, s);
+			Vector2 w = q - s;
 			t = Cross(w, e) / den;
 			u = Cross(w, d) / den;
 			return t >= 0f && t <= 1f && u >= 0f && u <= 1f;
@@ -231,19 +231,13 @@ namespace UnityEngine
 
 		static float SegDist2(Vector2 q, Vector2 a, Vector2 b)
 		{
-			Vector2 e = Sub(b, a);
-			float ee = Dot(e, e);
-			float t = ee > 0f ? Math.Max(0f, Math.Min(1f, Dot(Sub(q, a), e) / ee)) : 0f;
-			return Dist2(q, new Vector2(a.x + e.x * t, a.y + e.y * t));
+			Vector2 e = b - a;
+			float ee = Vector2.Dot(e, e);
+			float t = ee > 0f ? Math.Max(0f, Math.Min(1f, Vector2.Dot(q - a, e) / ee)) : 0f;
+			return (q - (a + e * t)).sqrMagnitude;
 		}
 
-		static Vector2 Sub(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-
-		static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-
 		static float Cross(Vector2 a, Vector2 b) { return a.x * b.y - a.y * b.x; }
-
-		static float Dist2(Vector2 a, Vector2 b) { return Dot(Sub(a, b), Sub(a, b)); }
 
 		sealed class PairComparer : IEqualityComparer<(Collider2D, Collider2D)>
 		{

@@ -46,9 +46,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(node.TryGetProperty("name", out var name) ? name.GetString() : "GameObject", false);
 			if (parent != null) { go.transform.m_Parent = parent; parent.m_Children.Add(go.transform); }
-			if (node.TryGetProperty("layer", out var layer))
-				go.layer = layer.ValueKind == JsonValueKind.Number ? layer.GetInt32() : LayerMask.NameToLayer(layer.GetString());
-			if (node.TryGetProperty("tag", out var tag)) go.tag = tag.GetString();
+			if (node.TryGetProperty("layer", out var layer)) go.layer = LayerMask.NameToLayer(layer.GetString());
 			if (node.TryGetProperty("active", out var active)) go.m_ActiveSelf = active.GetBoolean();
 			var required = new List<Component>(); // added for a [RequireComponent], taken by a later entry of that type
 			if (node.TryGetProperty("components", out var components))
@@ -144,15 +142,6 @@ namespace UnityEngine
 				var valueType = t.IsGenericType ? t.GetGenericArguments()[1] : typeof(object);
 				foreach (var p in v.EnumerateObject()) d[p.Name] = Convert(p.Value, valueType, root);
 				return d;
-			}
-			var fromInt = t.GetMethod("op_Implicit", new[] { typeof(int) }); // LayerMask: a number, a layer name or a list of names
-			if (fromInt != null && v.ValueKind != JsonValueKind.Object)
-			{
-				int bits = 0;
-				if (v.ValueKind == JsonValueKind.Number) bits = v.GetInt32();
-				else if (v.ValueKind == JsonValueKind.String) bits = 1 << LayerMask.NameToLayer(v.GetString());
-				else foreach (var n in v.EnumerateArray()) bits |= 1 << LayerMask.NameToLayer(n.GetString());
-				return fromInt.Invoke(null, new object[] { bits });
 			}
 			if (v.ValueKind == JsonValueKind.Array) // Vector2/3, Color, ...: a constructor taking that many floats
 			{
