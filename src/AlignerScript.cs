@@ -86,7 +86,7 @@ public class AlignerScript : MonoBehaviour,IFlexibleUIElement{
         Vector3 screenPoint = Camera.main.WorldToScreenPoint(point);
         screenPoint.x -= Screen.width / 2;
         screenPoint.y-= Screen.height / 2;
-        Vector3 physicalDimensions = new Vector3(physicalHeight * mmToInches, physicalWidth * mmToInches);
+        Vector3 physicalDimensions = new Vector3(physicalWidth * mmToInches, physicalHeight * mmToInches);
         float wRatio = physicalDimensions.x / screenPoint.x;
         float hRatio = physicalDimensions.y / screenPoint.y;
 

@@ -26,7 +26,7 @@ public class GridAligner : MonoBehaviour, IFlexibleUIElement {
 		for (int i = 0; i < alignObjects.Count(); i++)
 		{
 			GameObject current = alignObjects[i];
-			current.transform.position = new Vector3(rightPadding + mg.upperLeft.x + horizontalSpacing * (i % columeCount), -topPadding + mg.upperLeft.y - verticalSpacing * (i / columeCount));
+			current.transform.position = new Vector3(leftPadding + mg.upperLeft.x + horizontalSpacing * (i % columeCount), -topPadding + mg.upperLeft.y - verticalSpacing * (i / columeCount));
 		}
 	}
 }

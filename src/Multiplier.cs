@@ -29,6 +29,7 @@ public class Multiplier : MonoBehaviour {
             BlotLogic blot = coll.gameObject.GetComponent<BlotLogic>();
 			if(blot != null && blot.state.isNormal()) {
 				GameObject multiedBlot = Instantiate(blot.gameObject, blot.gameObject.transform.position, blot.gameObject.transform.rotation) as GameObject;
+				multiedBlot.GetComponent<BlotLogic>().color = blot.color;
 				multiedBlot.rigidbody2D.velocity = blot.gameObject.rigidbody2D.velocity;
 				multiedBlot.rigidbody2D.velocity += Utils.NormaleVector2(multiedBlot.rigidbody2D.velocity).normalized*4;
 				blot.gameObject.rigidbody2D.velocity -= Utils.NormaleVector2(blot.gameObject.rigidbody2D.velocity).normalized*4;

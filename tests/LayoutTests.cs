@@ -20,8 +20,13 @@ public class LayoutTests : World
 			cam.gameObject.AddComponent<UIManager>();
 			corner = Make("Corner", new Vector3(0, 0, 3)).AddComponent<AlignerScript>();
 			corner.aligmentType = AlignerScript.AligmentType.AlignToUpperRight;
+			corner.hasScale = true;
+			corner.physicalWidth = 20f;
+			corner.physicalHeight = 8f;
 			GridAligner aligner = Make("Grid").AddComponent<GridAligner>();
 			aligner.rowCount = aligner.columeCount = 2;
+			aligner.leftPadding = 2f;
+			aligner.rightPadding = 0.5f;
 			aligner.alignObjects = grid = new[] { Make("A"), Make("B"), Make("C") };
 			line = Make("Line", new Vector3(1, 2, 0)).AddComponent<HorizontalLine>();
 			layer = Make("Layer", new Vector3(0, 0, 5), Make("FinalBackground").transform).transform;
@@ -36,7 +41,10 @@ public class LayoutTests : World
 		Assert.Equal(new[] { ur, ul, ll, lr, ur }, limit.GetComponent<EdgeCollider2D>().points, new Near());
 		Assert.Equal(LayerMask.NameToLayer("UniversalCollider"), limit.layer);
 		Assert.Equal(new Vector3(ur.x, ur.y, 3), corner.transform.position, new Near());
-		Assert.Equal(new[] { ul, ur, ll }, grid.Select(g => (Vector2)g.transform.position), new Near());
+		// 1 x 1 units toward 20 x 8 mm: the x scale follows the width, the y scale the height.
+		Assert.Equal(new Vector3(2.016f, 1.046f, 1), corner.transform.localScale, new Near());
+		Vector2 left = new Vector2(ul.x + 2, ul.y), right = new Vector2(ur.x - 0.5f, ul.y);
+		Assert.Equal(new[] { left, right, new Vector2(left.x, ll.y) }, grid.Select(g => (Vector2)g.transform.position), new Near());
 		Assert.Equal(new[] { new Vector2(ul.x, 0), new Vector2(ur.x - 2, 0) }, line.points, new Near());
 		Assert.Equal(0, GameObject.Find("FinalBackground").transform.childCount);
 		Assert.True(layer.parent.GetComponent<ParallaxTesto>() != null);

@@ -110,6 +110,27 @@ public class ObstacleTests : World
 		Assert.Empty(Host.Errors);
 	}
 
+	// A green blot split by a Multiplier at y = -4.5, then led up through a red|green TwoSide at y = -3.5.
+	[Fact]
+	public void BlotsCopiedByAMultiplierAreRecolouredByATwoSide()
+	{
+		GameController game = null;
+		Load("tutorial-1", () =>
+		{
+			game = BuildLevel(1, 1, 1);
+			Make("Multiplier", new Vector3(0, -4.5f, 0)).AddComponent<Multiplier>();
+			Line<TwoSide>(new Vector3(0, -3.5f, 0), new Vector2(-3, 0), new Vector2(3, 0));
+		});
+		Host.Run(0.2f);
+		Touch(TouchPhase.Began, new Vector2(0, -1.5f));
+		Host.Run(3f);
+
+		Assert.Equal(2, game.blots.Count);
+		Assert.All(game.blots, b => Assert.Equal(LogicColor.Red, b.color));
+		Assert.All(game.blots, b => Assert.True(b.transform.position.y > -3.4f));
+		Assert.Empty(Host.Errors);
+	}
+
 	// A switch area (ColorSwitch + ComponentSwitch) that a target enters and leaves; a ColorChanger of period 1.
 	[Fact]
 	public void SwitchesChangeTheirLinesColoursAndComponents()
