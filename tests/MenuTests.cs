@@ -12,19 +12,12 @@ public class MenuTests : World
 		MakeCamera();
 	}
 
-	static StartButton MainMenu()
-	{
-		Load("MainMenu", BuildMainMenu);
-		Host.Run(0.1f);
-		return Object.FindObjectOfType<StartButton>();
-	}
-
 	static AboutButton About()
 	{
 		AboutButton about = null;
 		Load("MainMenu", () =>
 		{
-			Menu();
+			BuildMainMenu();
 			about = MakeButton<AboutButton>("AboutButton", new Vector3(0, -3, 0));
 			about.gameObject.AddComponent<Animator>();
 			about.menu = Make("Menu");
@@ -35,29 +28,36 @@ public class MenuTests : World
 		return about;
 	}
 
-	[Fact]
-	public void StartButtonLoadsTheCategorySelectorAndTheFourthAppStartShowsTheBanner()
-	{
-		PlayerPrefs.SetInt(EcomManager.AppStartCounterKey, 3);
-		StartButton start = MainMenu();
-
-		Assert.Equal(4, PlayerPrefs.GetInt(EcomManager.AppStartCounterKey));
-		Assert.Equal(new[] { "Interstitial Startup" }, EcomManager.Instance.chartboost.shown);
-		Tap(start);
-		Assert.Equal("CategorySelector", Application.loadedLevelName);
-		Assert.Empty(Host.Errors);
-	}
-
+	// Five app starts on one prefs folder, each with a trip to the category selector and back (its
+	// back button or Escape) and quit with Escape on the main menu: the fourth and fifth show the
+	// start-app banner, unless paid.
 	[Theory]
-	[InlineData(2, false)]
-	[InlineData(9, true)]
-	public void NoStartBannerBeforeTheFourthStartOrForPro(int saved, bool pro)
+	[InlineData(false, false)]
+	[InlineData(false, true)]
+	[InlineData(true, true)]
+	public void AppStartsCountOverQuitsAndTheFourthAndFifthShowTheBanner(bool pro, bool escapeBack)
 	{
-		PlayerPrefs.SetInt(EcomManager.AppStartCounterKey, saved);
 		if (pro)
 			PlayerPrefs.SetString("PROGRESS", System.Convert.ToBase64String(LevelManager.BuildUserProgressBytes(new UserProgress { isProVersion = true })));
-		MainMenu();
-		Assert.Empty(EcomManager.Instance.chartboost.shown);
+		PlayerPrefs.Save();
+		for (int start = 1; start <= 5; start++)
+		{
+			Host.Reset();
+			CategorySelectorBack back = null;
+			Host.AddScene("CategorySelector", () => { MakeCamera(); back = MakeButton<CategorySelectorBack>("Back", Vector3.zero); });
+			About();
+			Tap(Object.FindObjectOfType<StartButton>());
+			Assert.Equal("CategorySelector", Application.loadedLevelName);
+			if (escapeBack)
+				Press(KeyCode.Escape);
+			else
+				Tap(back);
+			Assert.Equal(pro ? 0 : start, PlayerPrefs.GetInt(EcomManager.AppStartCounterKey));
+			Assert.Equal(start >= 4 && !pro ? new[] { "Interstitial Startup" } : new string[0], EcomManager.Instance.chartboost.shown);
+			Press(KeyCode.Escape);
+			Assert.True(Host.QuitRequested);
+			Assert.Empty(Host.Errors);
+		}
 	}
 
 	[Fact]

@@ -81,8 +81,9 @@ public class MiscJobsTests : World
 		Behaviour rotator = null;
 		Host.Build(() =>
 		{
-			disabler = Make("Saw").AddComponent<SpriteDisabler>();
-			disabler.gameObject.AddComponent<SpriteRenderer>();
+			MakeCamera();
+			disabler = Make("Saw", new Vector3(20, 0, 0)).AddComponent<SpriteDisabler>();
+			disabler.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite();
 			target = Make("Teeth");
 			rotator = disabler.gameObject.AddComponent<SimpleRotator>();
 			disabler.targets = new[] { target, null };
@@ -91,9 +92,11 @@ public class MiscJobsTests : World
 		});
 		Host.Step();
 		Assert.False(target.activeSelf || rotator.enabled);
-		disabler.SendMessage("OnBecameVisible");
+		disabler.transform.position = new Vector3(3, 0, 0);
+		Host.Step();
 		Assert.True(target.activeSelf && rotator.enabled);
-		disabler.SendMessage("OnBecameInvisible");
+		disabler.transform.position = new Vector3(4, 0, 0);
+		Host.Step();
 		Assert.False(target.activeSelf || rotator.enabled);
 		Assert.Empty(Host.Errors);
 	}

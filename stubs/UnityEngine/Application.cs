@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		public static void LoadLevel(int index) { PlayerLoop.LoadLevel(index); }
 		public static void LoadLevel(string name) { PlayerLoop.LoadLevel(name); }
-		public static void Quit() { Host.QuitRequested = true; }
+		public static void Quit() { PlayerPrefs.Save(); Host.QuitRequested = true; }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }

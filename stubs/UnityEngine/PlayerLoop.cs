@@ -225,6 +225,15 @@ namespace UnityEngine
 				foreach (var action in deferredNow)
 					try { action(); } catch (Exception e) { LogException(e); }
 				ForEach("LateUpdate");
+				var cameras = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
+				foreach (var go in objects.ToArray())
+					foreach (var r in go.components.OfType<Renderer>().ToArray())
+					{
+						bool seen = !go.m_Destroyed && go.activeInHierarchy && r.enabled && cameras.Any(r.SeenBy);
+						if (seen == r.m_Visible) continue;
+						r.m_Visible = seen;
+						Send(new[] { go }, seen ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+					}
 				foreach (var go in objects.ToArray())
 				{
 					if (go.m_Destroyed || !go.activeInHierarchy) continue;
@@ -246,13 +255,19 @@ namespace UnityEngine
 			var list = toStart.ToArray();
 			toStart.Clear();
 			foreach (var mb in list)
-				if (mb.m_Live && !mb.m_Started) { mb.m_Started = true; Call(mb, "Start"); }
+				if (mb.m_Live && !mb.m_Started && !Dying(mb)) { mb.m_Started = true; Call(mb, "Start"); }
 		}
 
 		static void ForEach(string message)
 		{
 			foreach (var mb in behaviours.ToArray())
-				if (mb.m_Live && mb.m_Started && !mb.m_Destroyed) Call(mb, message);
+				if (mb.m_Live && mb.m_Started && !mb.m_Destroyed && !Dying(mb)) Call(mb, message);
+		}
+
+		// Destroy was called on it, its object or a parent, and is due by the end of this frame.
+		static bool Dying(MonoBehaviour mb)
+		{
+			return destroys.Exists(d => d.Value <= Time.time && (d.Key is GameObject go ? go.Tree(false).Contains(mb.m_GameObject) : (object)d.Key == mb));
 		}
 
 		static void RunDestroys()
