@@ -28,14 +28,13 @@ public class MenuTests : World
 		return about;
 	}
 
-	// Five app starts on one prefs folder, each with a trip to the category selector and back (its
-	// back button or Escape) and quit with Escape on the main menu: the fourth and fifth show the
-	// start-app banner, unless paid.
+	// Five app starts on one prefs folder, each with a trip to the category selector and back (by
+	// its back button, then by Escape) and quit with Escape on the main menu: the fourth and fifth
+	// show the start-app banner, unless paid.
 	[Theory]
-	[InlineData(false, false)]
-	[InlineData(false, true)]
-	[InlineData(true, true)]
-	public void AppStartsCountOverQuitsAndTheFourthAndFifthShowTheBanner(bool pro, bool escapeBack)
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AppStartsCountOverQuitsAndTheFourthAndFifthShowTheBanner(bool pro)
 	{
 		if (pro)
 			PlayerPrefs.SetString("PROGRESS", System.Convert.ToBase64String(LevelManager.BuildUserProgressBytes(new UserProgress { isProVersion = true })));
@@ -48,7 +47,7 @@ public class MenuTests : World
 			About();
 			Tap(Object.FindObjectOfType<StartButton>());
 			Assert.Equal("CategorySelector", Application.loadedLevelName);
-			if (escapeBack)
+			if (start % 2 == 0)
 				Press(KeyCode.Escape);
 			else
 				Tap(back);
