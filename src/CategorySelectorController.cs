@@ -9,7 +9,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class CategorySelectorController : MonoBehaviour
+public class CategorySelectorController : MonoBehaviour, ITouchTargetedDelegate
 {
     public const int PageSize = 4;
     public const int Pages = 2;
@@ -20,6 +20,8 @@ public class CategorySelectorController : MonoBehaviour
     public CategoryButton[] CategoryButtons;
 
     private static int _indx;
+
+    private Vector2 _swipeStart;
 
     public void GotoPageAnimated(int indx)
     {
@@ -77,8 +79,50 @@ public class CategorySelectorController : MonoBehaviour
 
     void Awake()
     {
+        // Ahead of the category buttons and not swallowing, so a swipe that begins on a button
+        // still counts and a tap still presses the button.
+        Singleton<TouchDispatcher>.Instance.addTargetedDelegate(this, -100, false);
         GotoPage(_indx);
         initButtons();
+    }
+
+    void OnDestroy()
+    {
+        if (Singleton<TouchDispatcher>.Instance != null)
+        {
+            Singleton<TouchDispatcher>.Instance.removeDelegate(this);
+        }
+    }
+
+    public bool TouchBegan(Vector2 position, int fingerId)
+    {
+        _swipeStart = position;
+        return true;
+    }
+
+    public void TouchMoved(Vector2 position, int fingerId) { }
+
+    /// <summary>
+    /// A move of a fifth of the screen's width or more turns the page.
+    /// </summary>
+    public void TouchEnded(Vector2 position, int fingerId)
+    {
+        float move = position.x - _swipeStart.x;
+        if (move <= -Screen.width / 5f)
+        {
+            SwipeLeft();
+        }
+        else if (move >= Screen.width / 5f)
+        {
+            SwipeRight();
+        }
+    }
+
+    public void TouchCanceled(Vector2 position, int fingerId) { }
+
+    public bool IsMultiTouchSupported()
+    {
+        return false;
     }
 
     void initButtons()

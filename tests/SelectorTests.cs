@@ -39,8 +39,15 @@ public class SelectorTests : World
 		return c;
 	}
 
+	static void Swipe(float fromX, float toX)
+	{
+		Touch(TouchPhase.Began, new Vector2(fromX, 3));
+		Touch(TouchPhase.Moved, new Vector2(toX, 3));
+		Touch(TouchPhase.Ended, new Vector2(toX, 3));
+	}
+
 	[Fact]
-	public void PressingAnOpenCategoryLoadsItsLevelSelector()
+	public void SwipesTurnThePagesAndPressingAnOpenCategoryLoadsItsLevelSelector()
 	{
 		CategorySelectorController selector = Categories(2);
 		CategoryButton[] buttons = selector.CategoryButtons;
@@ -48,10 +55,14 @@ public class SelectorTests : World
 
 		Assert.Equal("OOCCCCCC", string.Concat(buttons.Select(b => b.State.ToString()[0])));
 		Assert.Equal(new[] { "CameraPage1" }, camera.crossFades);
-		selector.SwipeLeft();
-		selector.SwipeLeft();
-		selector.SwipeRight();
+		// A fifth of the screen is 1.125 wide; the swipes begin on the first category.
+		Swipe(0, -1.5f);
+		Swipe(0, -1.5f);
+		Swipe(0, 1.5f);
+		Swipe(0, 1.5f);
+		Swipe(0, -1f);
 		Assert.Equal(new[] { "P2", "P1" }, camera.triggers);
+		Assert.Equal("CategorySelector", Application.loadedLevelName);
 		Tap(buttons[2]);
 		Assert.Equal("CategorySelector", Application.loadedLevelName);
 		Tap(buttons[1]);
