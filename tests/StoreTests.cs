@@ -36,18 +36,26 @@ public class StoreTests : World
 		MainMenu();
 		StoreUI store = OpenStore();
 		Assert.True(store);
-		store.OnFreeClick();
+		int purchases = 0;
+		StoreEvents.OnMarketPurchaseStarted += item => purchases++;
+		Tap(store.Free.transform);
 		Assert.Equal(5, Progress.avaliableHintCount);
-		Host.Step();
 		Host.Step();
 		Assert.Equal(6, Progress.avaliableHintCount);
 		Assert.Equal(new[] { "RewardedVideo IAPStore" }, Shown);
 		Assert.Equal("Free", store.Free.GetComponentInChildren<TextMesh>().text);
 
-		store.OnBuyClick();
+		Tap(store.Buy.transform);
 		Host.Step();
+		Assert.Equal(1, purchases);
 		Assert.False(Progress.isProVersion);
 		Assert.True(store);
+
+		// A touch beside the store's buttons, on the cart under the store, presses nothing.
+		Tap(cart);
+		Assert.Single(Object.FindObjectsOfType<StoreUI>());
+		Assert.Single(Shown);
+		Assert.Equal(1, purchases);
 
 		store.OnRestoreClick();
 		Host.Step();
@@ -56,8 +64,7 @@ public class StoreTests : World
 		Assert.True(cart.gameObject.activeSelf);
 
 		store = OpenStore();
-		store.OnCloseClick();
-		Host.Step();
+		Tap(store.transform.FindChild("Close"));
 		Host.Step();
 		Assert.False(store);
 		Assert.Empty(Host.Errors);
