@@ -38,6 +38,34 @@ public class PlayLevelTests : World
 		Assert.Equal("tutorial-2", Application.loadedLevelName);
 	}
 
+	// An EndlessBlotSpawner of 4 and a BlotMaintainSpawner of 2 below the hole; the hole takes the first six.
+	[Fact]
+	public void TheSpawnersReplaceTheBlotsThatTheHoleTakes()
+	{
+		GameController game = null;
+		EndlessBlotSpawner endless = null;
+		BlotMaintainSpawner maintain = null;
+		Load("tutorial-1", () =>
+		{
+			game = BuildLevel(0, 10, 10);
+			endless = Make("Endless", new Vector3(0, -5, 0)).AddComponent<EndlessBlotSpawner>();
+			endless.blotsCount = 4;
+			maintain = Make("Maintain", new Vector3(0, -5, 0)).AddComponent<BlotMaintainSpawner>();
+			maintain.maintainBlotsCount = 2;
+			maintain.spawnDelay = 0.5f;
+		});
+		Host.Run(0.5f);
+		BlotLogic[] first = game.blots.ToArray();
+
+		DragBlotsIn(game);
+		Host.Run(1f);
+
+		Assert.All(first, b => Assert.True(b == null));
+		Assert.Equal(6, game.blotCollected);
+		Assert.Equal((4, 2), (endless.transform.childCount, maintain.transform.childCount));
+		Assert.Empty(Host.Errors);
+	}
+
 	// The last level of the fourth category, after 9 super-perfect levels and 97 saved blots.
 	[Theory]
 	[InlineData(2, 1f, false, GameController.State.GotRequiredBlot, "Complete", "")]
