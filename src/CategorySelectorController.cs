@@ -147,7 +147,7 @@ public class CategorySelectorController : MonoBehaviour, ITouchTargetedDelegate
             var p = manager.GetUserProgress().GetCategory(manager.Categories[i].Id);
             if (p != null)
             {
-                if (categories[i].categoryID == animateCategoryId)
+                if (p.categoryID == animateCategoryId)
                 {
                     CategoryButtons[i].State = CategoryButton.ButtonState.AnimationOpen;
                     AssurePage(i);

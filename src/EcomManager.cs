@@ -72,7 +72,7 @@ public class EcomManager : Singleton<EcomManager> {
 		}
 		if (wasIntroBannerShown) {
 			Debug.Log("Don't show StartApp banner for second time");
-			return true;
+			return false;
 		}
 		if (appStartCounter < StartAppBannerPeriod)
 		{

@@ -16,7 +16,7 @@ public class GravityPointLogic : MonoBehaviour, IGravitySource {
 		if(direction.sqrMagnitude < nearRadius*nearRadius) {
 			direction = direction.normalized;
 			direction *= nearForce;
-			if(direction.sqrMagnitude < danceRadius*danceRadius) {
+			if(((Vector2)(transform.position - blot.transform.position)).sqrMagnitude < danceRadius*danceRadius) {
 				Vector2 danceShot = new Vector2(Random.Range(-danceVilocityVariation, danceVilocityVariation), Random.Range(-danceVilocityVariation, danceVilocityVariation));
 				blot.rigidbody2D.velocity += danceShot;
 			}

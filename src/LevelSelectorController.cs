@@ -33,7 +33,7 @@ public class LevelSelectorController : MonoBehaviour
 			LevelButtons[num].gameObject.SetActive(false);
 		}
 		bool flag = false;
-		if (category.Levels.Count > categoryProgress.LevelProgresses.Count)
+		if (categoryProgress != null && category.Levels.Count > categoryProgress.LevelProgresses.Count)
 		{
 			LevelButtons[categoryProgress.LevelProgresses.Count - 1].GetComponent<HeartbeatPulse>().enabled = true;
 			flag = true;

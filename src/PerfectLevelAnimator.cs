@@ -26,7 +26,7 @@ public class PerfectLevelAnimator : MonoBehaviour {
 
 		Camera cam = Camera.main;
 		float sizeNormalValue = cam.orthographicSize;
-		float changeSpeed = sizeNormalValue * zoomInDelta / zoomInTime;
+		float changeSpeed = zoomInDelta / zoomInTime;
 
 		while (cam.orthographicSize > sizeNormalValue - zoomInDelta){
 			cam.orthographicSize -= changeSpeed * Time.deltaTime;
@@ -36,7 +36,7 @@ public class PerfectLevelAnimator : MonoBehaviour {
 		SpriteRenderer sr = gameObject.GetComponent<SpriteRenderer>();
 		sr.color = new Color(sr.color.r, sr.color.g, sr.color.b, 1f);
 		
-		changeSpeed = sizeNormalValue * zoomInDelta / zoomOutTime;
+		changeSpeed = zoomInDelta / zoomOutTime;
 		while (cam.orthographicSize < (sizeNormalValue)){
 			cam.orthographicSize += changeSpeed * Time.deltaTime;
 			yield return new WaitForEndOfFrame();

@@ -22,6 +22,6 @@ public class SimpleMover : MonoBehaviour
 	
 	void Update () {
 		float t = (Time.timeSinceLevelLoad - start) * speed;
-		_cachedTr.localPosition = new Vector3(curveX.Evaluate(t) , curveY.Evaluate(t) , transform.position.z);
+		_cachedTr.localPosition = new Vector3(curveX.Evaluate(t) , curveY.Evaluate(t) , _cachedTr.localPosition.z);
 	}
 }

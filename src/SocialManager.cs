@@ -348,7 +348,7 @@ public class SocialManager : Singleton<SocialManager>, OnStateLoadedListener
                 else
                 {
                     Debug.Log("Google Play Games failed to authenticate");
-                    Singleton<UserSettings>.Instance.SetIsGameCenterAllowed(true);
+                    Singleton<UserSettings>.Instance.SetIsGameCenterAllowed(false);
                 }
                 return;
 			} , false);

@@ -75,9 +75,9 @@ public class SpriteDiagnostics : MonoBehaviour
 				Vector3 p3 = Camera.main.WorldToScreenPoint(m);
 
 
-				// Screen y points up but GUI y points down, so y is flipped. The height p1.y -
-				// p2.y is positive when max sits above min on screen.
-				GUIDrawRect(new Rect(p1.x,Screen.height - p1.y,p2.x - p1.x,p1.y-p2.y), col, Vector3.Angle(p2-p3, Vector3.right));
+				// Screen y points up but GUI y points down, so y is flipped: the top is max's y and the
+				// height p2.y - p1.y is positive when max sits above min on screen.
+				GUIDrawRect(new Rect(p1.x,Screen.height - p2.y,p2.x - p1.x,p2.y-p1.y), col, Vector3.Angle(p2-p3, Vector3.right));
 				Debug.Log(spr);
 			}
 		}

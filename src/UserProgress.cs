@@ -118,7 +118,9 @@ public class UserProgress
 	/// </summary>
 	public void Merge(UserProgress progress)
 	{
-		var thisVersion = new Version(version);
+		var thisVersion = (version == null || version == "1" || version == "0")
+			? new Version(1, 0)
+			: new Version(version);
 		var otherVersion = (progress.version == null || progress.version == "1" || progress.version == "0")
 			? new Version(1, 0)
 			: new Version(progress.version);

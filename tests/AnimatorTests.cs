@@ -44,7 +44,7 @@ public class AnimatorTests : World
 			cog.LinkedCog = rotator.gameObject;
 			cog.Rate = 2;
 			cog.Offset = 10;
-			mover = Add<SimpleMover>("Mover");
+			mover = Add<SimpleMover>("Mover", Make("Track", new Vector3(0, 0, 5)));
 			mover.curveX = Line(0, 2);
 			offsetter = Add<SimpleOffsetter>("Offsetter");
 			offsetter.curve = Line(0, 4);
@@ -98,6 +98,7 @@ public class AnimatorTests : World
 		Near(216, clock.min.transform.localEulerAngles.z, 4);
 		Near(60, cog.transform.eulerAngles.z, 3);
 		Near(1, mover.transform.localPosition.x, 0.05f);
+		Assert.Equal(0f, mover.transform.position.z);
 		Near(2, offsetter.transform.localPosition.y, 0.05f);
 		Near(2, scaler.transform.localScale.y, 0.05f);
 		Near(0.5f, shape.GetComponent<BlotsLineRenderer>().vOffset, 0.05f);

@@ -66,12 +66,22 @@ public class ObstacleTests : World
 			Make("RedSpawner", new Vector3(2.5f, -2.5f, 0)).AddComponent<BlotSpawner>().blotsColor = LogicColor.Red;
 			WithSprites(Make("Point", new Vector3(0, -2.5f, 0)), "Dot", "Circle1", "Circle2").AddComponent<ColoredGravityPoint>().color = color;
 		});
-		Host.Run(4f);
+		Host.Run(2f);
+		// Within the near radius of 2 a pulled blot is held, and within 1 it dances about the point.
+		float fastest = 0;
+		for (int i = 0; i < 120; i++)
+		{
+			Host.Step();
+			foreach (BlotLogic blot in game.blots)
+				if (blot.color == LogicColor.Green)
+					fastest = Mathf.Max(fastest, blot.rigidbody2D.velocity.magnitude);
+		}
+		Assert.True(fastest > 2f, "fastest " + fastest);
 
 		foreach (BlotLogic blot in game.blots)
 		{
 			float distance = Vector2.Distance(blot.transform.position, new Vector2(0, -2.5f));
-			Assert.True(blot.color == LogicColor.Green || pullsRed ? distance < 1.2f : distance > 2f, blot.name + " " + distance);
+			Assert.True(blot.color == LogicColor.Green || pullsRed ? distance < 2f : distance > 2f, blot.name + " " + distance);
 		}
 		Assert.Equal(4, game.blots.Count);
 	}
@@ -86,7 +96,7 @@ public class ObstacleTests : World
 			game = BuildLevel(3, 1, 1);
 			Make("RedSpawner", new Vector3(5, 5, 0)).AddComponent<BlotSpawner>().blotsCount = 1;
 			Make("Multiplier", new Vector3(0, -3.5f, 0)).AddComponent<Multiplier>();
-			GameObject go = WithSprites(Make("Recolorer", new Vector3(0, -1, 0)), "splash", "indicator", "bg");
+			GameObject go = WithSprites(Make("Recolorer", new Vector3(0, 0, 0)), "splash", "indicator", "bg");
 			go.AddComponent<AudioSource>();
 			Recolorer recolorer = go.AddComponent<Recolorer>();
 			recolorer.splash = go.transform.FindChild("splash").gameObject;
@@ -97,12 +107,12 @@ public class ObstacleTests : World
 		});
 		Host.Run(0.2f);
 		Touch(TouchPhase.Began, new Vector2(0, -3.5f));
-		Host.Run(2f);
+		Host.Run(3f);
 		int count = game.blots.Count;
 		Assert.InRange(count, 5, 7);
 		Assert.All(game.blots, b => Assert.NotEqual(LogicColor.Blue, b.color));
 
-		Touch(TouchPhase.Moved, new Vector2(0, -1));
+		Touch(TouchPhase.Moved, new Vector2(0, 0));
 		Host.Run(3f);
 
 		Assert.Equal(count, game.blots.Count);

@@ -21,12 +21,19 @@ public class PlayLevelTests : World
 		Host.Run(0.5f);
 
 		DragBlotsIn(game);
+		Host.Run(0.3f);
 
 		Assert.Equal(3, game.blotCollected);
 		BlotLogic other = game.blots.Single();
 		Assert.Equal(LogicColor.Red, other.color);
-		Assert.True(other.state.isNormal());
-		Assert.InRange(Vector2.Distance(other.transform.position, new Vector2(0, 5)), 0.8f, 3f);
+		// The gravity point held over the hole makes the red dance about the hole's edge, where the hole pushes it back.
+		float farthest = 0f;
+		for (int i = 0; i < 20; i++, Host.Run(0.05f))
+		{
+			Assert.True(other.state.isNormal());
+			farthest = Mathf.Max(farthest, Vector2.Distance(other.transform.position, new Vector2(0, 5)));
+		}
+		Assert.InRange(farthest, 1.1f, 3f);
 		Assert.Equal(GameController.State.FinishedPerfect, game.state);
 		UserProgress saved = LevelManager.BuildUserProgress(PlayerPrefs.GetString("PROGRESS"));
 		Assert.True(saved.GetCategory("categ_1").LevelProgresses[0].isPerfect);
@@ -62,7 +69,9 @@ public class PlayLevelTests : World
 
 		Assert.All(first, b => Assert.True(b == null));
 		Assert.Equal(6, game.blotCollected);
-		Assert.Equal((4, 2), (endless.transform.childCount, maintain.transform.childCount));
+		// The endless spawner tops all the level's blots up to its 4, so with the other's 2 it may keep fewer.
+		Assert.Equal(2, maintain.transform.childCount);
+		Assert.InRange(endless.transform.childCount, 2, 4);
 		Assert.Empty(Host.Errors);
 	}
 

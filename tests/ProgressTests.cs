@@ -113,6 +113,9 @@ public class ProgressTests : World
 		Assert.Equal(a.ToJSONObject().ToString(), back.ToJSONObject().ToString());
 		Assert.True(back.GetCategory("categ_1").LevelProgresses[0].isTimePerfect);
 		Assert.Equal(1, back.GetSuperPerfects());
+		UserProgress old = new UserProgress { version = "1" };
+		old.Merge(back);
+		Assert.Equal("1.0", old.version);
 
 		UserProgress blank = LevelManager.BuildUserProgress(Encoding.UTF8.GetBytes("{\"version\":7}"));
 		Assert.Equal(UserProgress.LatestVersion, blank.version);

@@ -12,11 +12,12 @@ public class SelectorTests : World
 	}
 
 	// Categories: page one at x 0, page two at x 20; back buttons: to the menu, and page two's to page one.
-	static CategorySelectorController Categories(int open)
+	static CategorySelectorController Categories(int open, int skipped = 0)
 	{
 		UserProgress progress = new UserProgress();
 		for (int i = 1; i <= open; i++)
-			progress.OpenCategory("categ_" + i);
+			if (i != skipped)
+				progress.OpenCategory("categ_" + i);
 		Save(progress);
 		CategorySelectorController c = null;
 		Load("CategorySelector", () =>
@@ -70,11 +71,14 @@ public class SelectorTests : World
 		Assert.Equal("LevelSelector", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void AJustOpenedCategoryAnimatesOnItsPageAndTheBackButtonsTurnPagesOrLeave()
+	// With a category skipped, the progress list is shorter than the buttons.
+	[Theory]
+	[InlineData(0)]
+	[InlineData(3)]
+	public void AJustOpenedCategoryAnimatesOnItsPageAndTheBackButtonsTurnPagesOrLeave(int skipped)
 	{
 		CategorySelectorController.SelectorParams = new Dictionary<string, object> { { CategorySelectorController.AnimateCategoryKey, "categ_5" } };
-		CategoryButton button = Categories(5).CategoryButtons[4];
+		CategoryButton button = Categories(5, skipped).CategoryButtons[4];
 		Animator camera = Camera.main.GetComponent<Animator>();
 
 		Assert.Equal(CategoryButton.ButtonState.AnimationOpen, button.State);
@@ -97,7 +101,8 @@ public class SelectorTests : World
 		LevelManager.currentCategoryID = "categ_2";
 		UserProgress progress = new UserProgress();
 		progress.OpenCategory("categ_1");
-		progress.OpenCategory("categ_2");
+		if (levels.Length > 0)
+			progress.OpenCategory("categ_2");
 		for (int i = 0; i < levels.Length; i++)
 		{
 			progress.OpenLevel("categ_2", i);
@@ -154,6 +159,16 @@ public class SelectorTests : World
 		Tap(buttons[2]);
 		Assert.Equal("level-2-3", LevelManager.currentLevelID);
 		Assert.Equal("level-2-3", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ACategoryWithNoProgressShowsItsLevelsClosedAndLoadsNone()
+	{
+		LevelButton[] buttons = Levels("");
+		Assert.All(buttons, b => Assert.True(b.gameObject.activeSelf));
+		Assert.Equal("CCCC", States(buttons));
+		Tap(buttons[0]);
+		Assert.Equal("LevelSelector", Application.loadedLevelName);
 	}
 
 	[Theory]

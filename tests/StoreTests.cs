@@ -121,7 +121,7 @@ public class StoreTests : World
 		EcomManager ecom = EcomManager.Instance;
 		Assert.True(ecom.TryShowStartAppBanner(null));
 		Host.Run(0.1f);
-		Assert.True(ecom.TryShowStartAppBanner(null));
+		Assert.False(ecom.TryShowStartAppBanner(null));
 		Host.Run(0.1f);
 		Assert.Equal(new[] { "Interstitial Startup" }, Shown);
 
