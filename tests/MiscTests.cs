@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class MiscJobsTests : World
+public class MiscTests : World
 {
 	static UIManager MakeUI()
 	{
