@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 [RequireComponent(typeof(Rigidbody2D))]
@@ -79,19 +78,19 @@ public class BlotLogic : MonoBehaviour
 			{
 				if (value == BlotState.Dead)
 				{
-					Animator component = GetComponent<Animator>();
+					Animator animator = GetComponent<Animator>();
 					GA.API.Design.NewEvent("Blot Dead:" + LevelManager.currentLevelID, transform.position);
 					PlayDead();
-					component.enabled = true;
-					component.SetTrigger(hashDead);
+					animator.enabled = true;
+					animator.SetTrigger(hashDead);
 					gameObject.layer = LayerMask.NameToLayer("Nocollide");
 				}
 				else if (value == BlotState.Sucked)
 				{
-					Animator component2 = GetComponent<Animator>();
+					Animator animator = GetComponent<Animator>();
 					PlaySuck();
-					component2.enabled = true;
-					component2.SetTrigger(hashSuck);
+					animator.enabled = true;
+					animator.SetTrigger(hashSuck);
 				}
 				_state = value;
 			}
@@ -143,12 +142,12 @@ public class BlotLogic : MonoBehaviour
 
 	private void UpdateColor()
 	{
-		Color val = LogicColorUtils.ColorToParticleColor(color);
-		val.a = 0.8f;
-		blood_particles.startColor = val;
-		particles.startColor = val;
-		val.a = 0.2f;
-		secondary_particles.startColor = val;
+		Color particleColor = LogicColorUtils.ColorToParticleColor(color);
+		particleColor.a = 0.8f;
+		blood_particles.startColor = particleColor;
+		particles.startColor = particleColor;
+		particleColor.a = 0.2f;
+		secondary_particles.startColor = particleColor;
 		gameObject.layer = LogicColorUtils.ColorToParticleLayer(color);
 		raycastMask = (1 << LogicColorUtils.ColorToShapeLayer(color)) | (1 << LayerMask.NameToLayer("BlotTrigger"));
 	}
@@ -159,11 +158,10 @@ public class BlotLogic : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 val = previousPosition - transform.position;
-		if (!(val.sqrMagnitude <= 1E-05f))
+		Vector3 move = previousPosition - transform.position;
+		if (!(move.sqrMagnitude <= 1E-05f))
 		{
-			int num = Physics2D.LinecastNonAlloc((Vector2)transform.position, (Vector2)previousPosition, hit, raycastMask);
-			if (num != 0)
+			if (Physics2D.LinecastNonAlloc(transform.position, previousPosition, hit, raycastMask) != 0)
 			{
 				DoCollisionWithObject(hit[0]);
 				previousPosition = transform.position;
@@ -171,28 +169,27 @@ public class BlotLogic : MonoBehaviour
 			}
 			previousPosition = transform.position;
 		}
-		HashSet<IGravitySource> gravitySources = AbstractGameController.Instance.gravitySources;
-		Vector2 val2 = Vector2.zero;
-		foreach (IGravitySource item in gravitySources)
+		Vector2 force = Vector2.zero;
+		foreach (IGravitySource item in AbstractGameController.Instance.gravitySources)
 		{
-			val2 += item.GravitationalInfluence(this);
+			force += item.GravitationalInfluence(this);
 		}
-		if (val2.sqrMagnitude > 0.001f && state == BlotState.Cycling)
+		if (force.sqrMagnitude > 0.001f && state == BlotState.Cycling)
 		{
 			state = BlotState.Normal;
 		}
 		if (state == BlotState.Cycling)
 		{
-			Vector2 val3 = Utils.Rotate(Vector2.right * cyclingForceMag, (cyclingOffset + Time.timeSinceLevelLoad * cyclingAngSpeed) % 360f);
-			rigidbody2D.AddForce(val3 * 2f / rigidbody2D.mass);
+			Vector2 cyclingForce = Utils.Rotate(Vector2.right * cyclingForceMag, (cyclingOffset + Time.timeSinceLevelLoad * cyclingAngSpeed) % 360f);
+			rigidbody2D.AddForce(cyclingForce * 2f / rigidbody2D.mass);
 			rigidbody2D.velocity = Vector2.ClampMagnitude(rigidbody2D.velocity, cyclingMaxVelocity);
 			return;
 		}
 		if (state == BlotState.Normal)
 		{
-			val2 += new Vector2(Random.Range(-randomForceVariation, randomForceVariation), Random.Range(-randomForceVariation, randomForceVariation));
+			force += new Vector2(Random.Range(-randomForceVariation, randomForceVariation), Random.Range(-randomForceVariation, randomForceVariation));
 		}
-		rigidbody2D.AddForce(val2);
+		rigidbody2D.AddForce(force);
 		rigidbody2D.velocity = Vector2.ClampMagnitude(rigidbody2D.velocity, maxVelocity);
 		if (rigidbody2D.velocity.sqrMagnitude < cyclingVelocityThrs && state == BlotState.Normal)
 		{

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class BlotMaintainSpawner : MonoBehaviour
 {
-	private Object bloat_instance;
+	private Object blotPrefab;
 
 	public int maintainBlotsCount = 3;
 
@@ -21,7 +21,7 @@ public class BlotMaintainSpawner : MonoBehaviour
 
 	private void Awake()
 	{
-		bloat_instance = Resources.Load("Blot");
+		blotPrefab = Resources.Load("Blot");
 		for (int i = 0; i < maintainBlotsCount; i++)
 		{
 			blotList.Add(SpawnBlot(blotsColor, spawnRadius));
@@ -31,12 +31,12 @@ public class BlotMaintainSpawner : MonoBehaviour
 
 	private BlotLogic SpawnBlot(LogicColor color, float radius, string name)
 	{
-		GameObject val = Object.Instantiate(bloat_instance, (Vector3)(Utils.ToVector2(transform.position) + Random.insideUnitCircle * spawnRadius), Quaternion.identity) as GameObject;
-		val.name = name;
-		val.transform.parent = transform;
-		BlotLogic component = val.GetComponent<BlotLogic>();
-		component.color = blotsColor;
-		return component;
+		GameObject blot = Object.Instantiate(blotPrefab, Utils.ToVector2(transform.position) + Random.insideUnitCircle * spawnRadius, Quaternion.identity) as GameObject;
+		blot.name = name;
+		blot.transform.parent = transform;
+		BlotLogic blotLogic = blot.GetComponent<BlotLogic>();
+		blotLogic.color = blotsColor;
+		return blotLogic;
 	}
 
 	private BlotLogic SpawnBlot(LogicColor color, float radius)

@@ -82,7 +82,7 @@ public class GameController : AbstractGameController, ITouchTargetedDelegate
 			if (_blotCollected == blotPerfect)
 			{
 				_levelTimePlayed = Time.timeSinceLevelLoad - _timeTracker;
-				state = ((!(levelTimePlayed <= perfectTime)) ? State.FinishedPerfect : State.FinishedSuperPerfect);
+				state = levelTimePlayed <= perfectTime ? State.FinishedSuperPerfect : State.FinishedPerfect;
 				if (Solution != null)
 				{
 					Solution.Stop();
@@ -140,11 +140,9 @@ public class GameController : AbstractGameController, ITouchTargetedDelegate
 	public void Awake()
 	{
 		Singleton<TouchDispatcher>.Instance.addTargetedDelegate(this, 6000, false);
-		Object original = Resources.Load("PerfectAnimator");
-		perfectPrefab = Object.Instantiate(original) as GameObject;
+		perfectPrefab = Object.Instantiate(Resources.Load("PerfectAnimator")) as GameObject;
 		perfectPrefab.SetActive(false);
-		Object original2 = Resources.Load("SuperPerfectAnimator");
-		superPerfectPrefab = Object.Instantiate(original2) as GameObject;
+		superPerfectPrefab = Object.Instantiate(Resources.Load("SuperPerfectAnimator")) as GameObject;
 		superPerfectPrefab.SetActive(false);
 	}
 
@@ -209,11 +207,10 @@ public class GameController : AbstractGameController, ITouchTargetedDelegate
 		}
 		if (!mainPoint)
 		{
-			Object original = Resources.Load("MainGravityPoint");
-			GameObject val = Object.Instantiate(original) as GameObject;
-			val.name = "MainGravityPoint";
-			mainPoint = val.GetComponent<MainGravityPoint>();
-			gravitySources.Add((IGravitySource)mainPoint);
+			GameObject point = Object.Instantiate(Resources.Load("MainGravityPoint")) as GameObject;
+			point.name = "MainGravityPoint";
+			mainPoint = point.GetComponent<MainGravityPoint>();
+			gravitySources.Add(mainPoint);
 			InitTimer();
 		}
 		mainPoint.TeleportTo(new Vector2(position.x, position.y));
@@ -289,11 +286,11 @@ public class GameController : AbstractGameController, ITouchTargetedDelegate
 		}
 		else if (state == State.FinishedPerfect)
 		{
-			SettingsManager instance2 = SettingsManager.Instance;
-			GA.API.Design.NewEvent(BuildLevelResultTimeEvent(instance2.AnalyticsPerfectEvent), levelTimePlayed);
-			GA.API.Design.NewEvent(BuildLevelResultBlotsEvent(instance2.AnalyticsPerfectEvent), blotCollected);
-			GA.API.Design.NewEvent(BuildSceneResultTimeEvent(instance2.AnalyticsPerfectEvent), levelTimePlayed);
-			GA.API.Design.NewEvent(BuildSceneResultBlotsEvent(instance2.AnalyticsPerfectEvent), blotCollected);
+			SettingsManager instance = SettingsManager.Instance;
+			GA.API.Design.NewEvent(BuildLevelResultTimeEvent(instance.AnalyticsPerfectEvent), levelTimePlayed);
+			GA.API.Design.NewEvent(BuildLevelResultBlotsEvent(instance.AnalyticsPerfectEvent), blotCollected);
+			GA.API.Design.NewEvent(BuildSceneResultTimeEvent(instance.AnalyticsPerfectEvent), levelTimePlayed);
+			GA.API.Design.NewEvent(BuildSceneResultBlotsEvent(instance.AnalyticsPerfectEvent), blotCollected);
 		}
 		int cat;
 		LevelManager.Instance.GetCategory(LevelManager.currentCategoryID, out cat);

@@ -28,15 +28,15 @@ public class LevelSelectorController : MonoBehaviour
 
 	private void initButtons(Category category, CategoryProgress categoryProgress)
 	{
-		for (int num = 0; num < LevelButtons.Length; num++)
+		for (int i = 0; i < LevelButtons.Length; i++)
 		{
-			LevelButtons[num].gameObject.SetActive(false);
+			LevelButtons[i].gameObject.SetActive(false);
 		}
-		bool flag = false;
+		bool pulsing = false;
 		if (categoryProgress != null && category.Levels.Count > categoryProgress.LevelProgresses.Count)
 		{
 			LevelButtons[categoryProgress.LevelProgresses.Count - 1].GetComponent<HeartbeatPulse>().enabled = true;
-			flag = true;
+			pulsing = true;
 		}
 		for (int i = 0; i < category.Levels.Count && i < LevelButtons.Length; i++)
 		{
@@ -45,10 +45,10 @@ public class LevelSelectorController : MonoBehaviour
 			if (categoryProgress != null && categoryProgress.LevelProgresses.Count > i)
 			{
 				LevelButtons[i].State = LevelInfoToButtonState(categoryProgress.LevelProgresses[i]);
-				if (!flag && LevelButtons[i].enabled && LevelButtons[i].State == LevelButton.ButtonState.Open)
+				if (!pulsing && LevelButtons[i].enabled && LevelButtons[i].State == LevelButton.ButtonState.Open)
 				{
 					LevelButtons[i].GetComponent<HeartbeatPulse>().enabled = true;
-					flag = true;
+					pulsing = true;
 				}
 			}
 			else
@@ -56,7 +56,7 @@ public class LevelSelectorController : MonoBehaviour
 				LevelButtons[i].State = LevelInfoToButtonState(null);
 			}
 		}
-		if (flag)
+		if (pulsing)
 		{
 			return;
 		}

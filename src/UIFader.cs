@@ -47,7 +47,7 @@ public class UIFader : MonoBehaviour
 	private void Update()
 	{
 		t += fadeSpeed * Time.deltaTime;
-		if ((double)t > 0.75 && !enabledTouch)
+		if (t > 0.75 && !enabledTouch)
 		{
 			if (arrow != null)
 			{
@@ -65,20 +65,18 @@ public class UIFader : MonoBehaviour
 
 	private void UpdateFade()
 	{
-		Material[] array = fade_mats;
-		foreach (Material val in array)
+		foreach (Material mat in fade_mats)
 		{
-			val.SetFloat(_phasePropertyId, 1f - t);
+			mat.SetFloat(_phasePropertyId, 1f - t);
 		}
 	}
 
 	private void AfterFade()
 	{
-		Material[] array = fade_mats;
-		foreach (Material val in array)
+		foreach (Material mat in fade_mats)
 		{
-			val.SetFloat(_phasePropertyId, 0f);
-			val.shader = no_fade;
+			mat.SetFloat(_phasePropertyId, 0f);
+			mat.shader = no_fade;
 		}
 	}
 

@@ -37,12 +37,12 @@ public class UIManager : MonoBehaviour
 		{
 			GetComponent<FPSCounter>().enabled = true;
 		}
-		GameObject val = GameObject.Find("FinalBackground");
-		if (val != null && val.transform.childCount > 0)
+		GameObject finalBackground = GameObject.Find("FinalBackground");
+		if (finalBackground != null && finalBackground.transform.childCount > 0)
 		{
 			boo = new GameObject("Boo holder");
 			boo.AddComponent<ParallaxTesto>();
-			foreach (Transform item in val.transform.Cast<Transform>().ToList())
+			foreach (Transform item in finalBackground.transform.Cast<Transform>().ToList())
 			{
 				item.parent = boo.transform;
 			}
@@ -51,52 +51,46 @@ public class UIManager : MonoBehaviour
 
 	private void FitCamera()
 	{
-		Vector2 val = new Vector2(13.6421f, 20.46316f);
-		float num = Screen.width;
-		float num2 = Screen.height;
-		float num3 = num / num2;
-		if (num3 < val.x / val.y)
+		Vector2 designSize = new Vector2(13.6421f, 20.46316f);
+		float width = Screen.width;
+		float height = Screen.height;
+		float aspect = width / height;
+		if (aspect < designSize.x / designSize.y)
 		{
-			camera.orthographicSize = val.y / 2f;
+			camera.orthographicSize = designSize.y / 2f;
 			FitedByWidth = false;
 		}
 		else
 		{
-			camera.orthographicSize = val.x / 2f * num2 / num;
+			camera.orthographicSize = designSize.x / 2f * height / width;
 			FitedByWidth = true;
 		}
 	}
 
 	private void CalculateCornerPoints()
 	{
-		int num = 0;
-		Vector3 val = new Vector3(0f, Screen.height, num);
-		Vector3 val2 = new Vector3(Screen.width, Screen.height, num);
-		Vector3 val3 = new Vector3(0f, 0f, num);
-		Vector3 val4 = new Vector3(Screen.width, 0f, num);
-		upperLeft = (Vector2)camera.ScreenToWorldPoint(val);
-		upperRight = (Vector2)camera.ScreenToWorldPoint(val2);
-		lowerLeft = (Vector2)camera.ScreenToWorldPoint(val3);
-		lowerRight = (Vector2)camera.ScreenToWorldPoint(val4);
+		upperLeft = camera.ScreenToWorldPoint(new Vector3(0f, Screen.height, 0f));
+		upperRight = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f));
+		lowerLeft = camera.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
+		lowerRight = camera.ScreenToWorldPoint(new Vector3(Screen.width, 0f, 0f));
 		DPI = Screen.dpi;
-		if ((double)DPI < 0.0001)
+		if (DPI < 0.0001)
 		{
-			float num2 = 420f;
-			float num3 = 640f;
-			float num4 = 87f;
-			float num5 = 326f;
-			DPI = num2 / num4 / (num3 / num5) * 87f;
+			float referenceWidth = 420f;
+			float retinaWidth = 640f;
+			float referenceDpi = 87f;
+			float retinaDpi = 326f;
+			DPI = referenceWidth / referenceDpi / (retinaWidth / retinaDpi) * referenceDpi;
 		}
 	}
 
 	private void CreateLimitingCollider()
 	{
-		GameObject val = new GameObject("LimitingCollider");
-		val.layer = LayerMask.NameToLayer(SettingsManager.Instance.UniversalColliderLayer);
-		EdgeCollider2D val2 = val.AddComponent<EdgeCollider2D>();
-		Vector2[] points = new Vector2[5] { upperRight, upperLeft, lowerLeft, lowerRight, upperRight };
-		val2.points = points;
-		val2.sharedMaterial = SettingsManager.Instance.ShapePhysicsMaterial;
+		GameObject limitingCollider = new GameObject("LimitingCollider");
+		limitingCollider.layer = LayerMask.NameToLayer(SettingsManager.Instance.UniversalColliderLayer);
+		EdgeCollider2D edgeCollider = limitingCollider.AddComponent<EdgeCollider2D>();
+		edgeCollider.points = new Vector2[5] { upperRight, upperLeft, lowerLeft, lowerRight, upperRight };
+		edgeCollider.sharedMaterial = SettingsManager.Instance.ShapePhysicsMaterial;
 	}
 
 	private void UpdateFlexibles()
