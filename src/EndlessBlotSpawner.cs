@@ -7,15 +7,15 @@ public class EndlessBlotSpawner : BlotSpawner
         var n = blotsCount - GameController.Instance.blots.Count;
         if (n <= 0) return;
 
-        if (!bloat_instance)
+        if (!blotPrefab)
         {
             // cache
-            bloat_instance = Resources.Load("Blot");
+            blotPrefab = Resources.Load("Blot");
         }
         for (var i = 0; i < n; i++)
         {
             var b =
-                Instantiate(bloat_instance,
+                Instantiate(blotPrefab,
                     ((Vector2) transform.position) + Random.insideUnitCircle*spawnRadius,
                     Quaternion.identity) as GameObject;
             b.name = blotsColor + "Blot #" + i;
@@ -25,5 +25,5 @@ public class EndlessBlotSpawner : BlotSpawner
         }
     }
 
-    private Object bloat_instance;
+    private Object blotPrefab;
 }

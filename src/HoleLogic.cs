@@ -7,7 +7,7 @@ public class HoleLogic : MonoBehaviour, IGravitySource {
     public float radius = 1.2f;
     public float deadRadius = 0.6f;
     public float gavityPowerRadius = 7;
-    private List<BlotLogic> vectomsList = new List<BlotLogic>();
+    private List<BlotLogic> victimsList = new List<BlotLogic>();
 
     public LogicColor color {
         set {
@@ -27,7 +27,7 @@ public class HoleLogic : MonoBehaviour, IGravitySource {
                 return -pull;
             } else {
                 if(direction.sqrMagnitude < deadRadius * deadRadius && blot.state.isNormal()) {
-                    vectomsList.Add(blot);
+                    victimsList.Add(blot);
                 }
 
                 return pull;
@@ -46,11 +46,11 @@ public class HoleLogic : MonoBehaviour, IGravitySource {
     }
 
     void FixedUpdate() {
-        foreach(BlotLogic blot in vectomsList) {
+        foreach(BlotLogic blot in victimsList) {
 			blot.state = BlotLogic.BlotState.Sucked;
             GameController.Instance.blotCollected++;		
         }
-        vectomsList.Clear();
+        victimsList.Clear();
     }
 	
 	public bool isEnable { get { return gameObject.activeInHierarchy; } }

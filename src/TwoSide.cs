@@ -251,7 +251,7 @@ public class TwoSide : MonoBehaviour, ICollideable, IShapeChangeHandler
 
         // Moves the blot 0.3 units from the hit point along the normal, and sets previousPosition
         // to that same point.
-        blotLogic.gameObject.transform.position = (Vector3) (hit.point + hit.normal * 0.3f);
+        blotLogic.gameObject.transform.position = hit.point + hit.normal * 0.3f;
         blotLogic.previousPosition = blotLogic.gameObject.transform.position;
 
         // Keeps the speed but makes the normal the direction: a velocity of (0,-5) hitting a

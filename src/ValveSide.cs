@@ -227,7 +227,7 @@ public class ValveSide : MonoBehaviour, ICollideable, IShapeChangeHandler
         // Pushes the blot out by the sum of both collider distances plus 0.1. With the defaults
         // that is 0.15 + 0.15 + 0.1 = 0.4 units from the hit point. previousPosition is set to the
         // same point.
-        blotLogic.gameObject.transform.position = (Vector3)(hit.point + hit.normal*(valveColliderOffset+backColliderOffset+0.1f));
+        blotLogic.gameObject.transform.position = hit.point + hit.normal*(valveColliderOffset+backColliderOffset+0.1f);
         blotLogic.previousPosition = blotLogic.gameObject.transform.position;
 
         // Keeps the speed and makes the hit normal the direction. Unlike TwoSide, the blot's
