@@ -50,14 +50,14 @@ public class CategorySelectorController : MonoBehaviour, ITouchTargetedDelegate
     {
         // Index 5 gives page 1 with a jump, while index 4, the first on its page, gives page 1
         // with the animated move.
-        int category = index / PageSize;
+        int page = index / PageSize;
         if (index % PageSize == 0)
         {
-            GotoPageAnimated(category);
+            GotoPageAnimated(page);
         }
         else
         {
-            GotoPage(category);
+            GotoPage(page);
         }
     }
 

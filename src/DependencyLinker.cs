@@ -28,27 +28,27 @@ public class DependencyLinker : MonoBehaviour
 
     void FixedUpdate()
     {
-        var tmp = transform.position;
+        var position = transform.position;
 
         switch (LinkType)
         {
             case Type.RotationToPositionX:
-                tmp.x = _pos.x + CurveA.Evaluate(master.transform.rotation.eulerAngles.z);
-                transform.position = tmp;
+                position.x = _pos.x + CurveA.Evaluate(master.transform.rotation.eulerAngles.z);
+                transform.position = position;
                 break;
             case Type.RotationToPositionY:
-                tmp.y = _pos.y + CurveA.Evaluate(master.transform.rotation.eulerAngles.z);
-                transform.position = tmp;
+                position.y = _pos.y + CurveA.Evaluate(master.transform.rotation.eulerAngles.z);
+                transform.position = position;
                 break;
             case Type.PositionXToRotation:
-                var tmp1 = transform.localEulerAngles;
-                tmp1.z = CurveA.Evaluate(master.transform.position.x);
-                transform.localEulerAngles = tmp1;
+                var angles = transform.localEulerAngles;
+                angles.z = CurveA.Evaluate(master.transform.position.x);
+                transform.localEulerAngles = angles;
                 break;
             case Type.RotationToRotation:
-                var tmp2 = transform.localEulerAngles;
-                tmp2.z = CurveA.Evaluate(master.transform.localEulerAngles.z);
-                transform.localEulerAngles = tmp2;
+                var rotation = transform.localEulerAngles;
+                rotation.z = CurveA.Evaluate(master.transform.localEulerAngles.z);
+                transform.localEulerAngles = rotation;
 
                 break;
             case Type.RotationToFollower:

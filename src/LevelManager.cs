@@ -204,7 +204,7 @@ public class LevelManager : MonoBehaviour
                 if (userProgress.OpenCategory(Categories[categoryIndex + 1].Id))
                 {
                     GA.API.Design.NewEvent(BuildOpenCategoryEvent(Categories[categoryIndex + 1].Id));
-                    CategorySelectorController.SelectorParams = new Dictionary<string, object> { { "animate category", Categories[categoryIndex + 1].Id } };
+                    CategorySelectorController.SelectorParams = new Dictionary<string, object> { { CategorySelectorController.AnimateCategoryKey, Categories[categoryIndex + 1].Id } };
                 }
             }
         }

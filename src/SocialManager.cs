@@ -33,8 +33,8 @@ public class SocialManager : Singleton<SocialManager>, OnStateLoadedListener
     public const int Saviour_IV = 1000;
 
 	/// <summary>
-	/// The cloud slot loaded after sign-in and the only slot OnStateLoaded accepts. SaveProgress
-	/// writes to the literal slot 0.
+	/// The cloud slot loaded after sign-in, the only slot OnStateLoaded accepts and the slot
+	/// SaveProgress writes.
 	/// </summary>
 	public static int DefaultSaveSlot = 0;
 
@@ -174,7 +174,7 @@ public class SocialManager : Singleton<SocialManager>, OnStateLoadedListener
         {
             byte[] data = LevelManager.BuildUserProgressBytes(progress);
             Debug.Log("Save progress to cloud: " + Encoding.UTF8.GetString(data));
-            ((PlayGamesPlatform) Social.Active).UpdateState(0, data, this);
+            ((PlayGamesPlatform) Social.Active).UpdateState(DefaultSaveSlot, data, this);
         }
     }
 
