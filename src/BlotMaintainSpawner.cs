@@ -41,7 +41,7 @@ public class BlotMaintainSpawner : MonoBehaviour
 
 	private BlotLogic SpawnBlot(LogicColor color, float radius)
 	{
-		return SpawnBlot(color, radius, string.Concat(color, "Blot #", blotCounter++));
+		return SpawnBlot(color, radius, color + "Blot #" + blotCounter++);
 	}
 
 	private IEnumerator Check()

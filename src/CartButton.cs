@@ -20,8 +20,7 @@ public class CartButton : Button {
 
 	protected override  void OnButtonPressed(){
 		base.OnButtonPressed();
-		var obj = Resources.Load("Store");
-		Instantiate(obj, Vector3.zero, Quaternion.identity);
+		Instantiate(Resources.Load("Store"), Vector3.zero, Quaternion.identity);
 		gameObject.SetActive(!EcomManager.Instance.IsProVersion());
 	}
 	  void  Update (){
