@@ -138,7 +138,6 @@ public class CategorySelectorController : MonoBehaviour, ITouchTargetedDelegate
         Debug.Log("animateCategoryId " + animateCategoryId);
 
         LevelManager manager = LevelManager.Instance;
-        var categories = manager.GetUserProgress().CategoryProgessList;
         for (int i = 0; i < CategoryButtons.Length; i++)
         {
             CategoryButtons[i].categoryNumber = i;
