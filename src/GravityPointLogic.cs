@@ -14,12 +14,12 @@ public class GravityPointLogic : MonoBehaviour, IGravitySource {
 
 		Vector2 direction = transform.position - blot.transform.position;
 		if(direction.sqrMagnitude < nearRadius*nearRadius) {
-			direction = direction.normalized;
-			direction *= nearForce;
-			if(((Vector2)(transform.position - blot.transform.position)).sqrMagnitude < danceRadius*danceRadius) {
+			if(direction.sqrMagnitude < danceRadius*danceRadius) {
 				Vector2 danceShot = new Vector2(Random.Range(-danceVilocityVariation, danceVilocityVariation), Random.Range(-danceVilocityVariation, danceVilocityVariation));
 				blot.rigidbody2D.velocity += danceShot;
 			}
+			direction = direction.normalized;
+			direction *= nearForce;
 		} else if(direction.sqrMagnitude < gravityRadius*gravityRadius || gravityRadius < 0) {
 			direction = direction.normalized;
 			direction *= force;
