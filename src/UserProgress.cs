@@ -118,12 +118,8 @@ public class UserProgress
 	/// </summary>
 	public void Merge(UserProgress progress)
 	{
-		var thisVersion = (version == null || version == "1" || version == "0")
-			? new Version(1, 0)
-			: new Version(version);
-		var otherVersion = (progress.version == null || progress.version == "1" || progress.version == "0")
-			? new Version(1, 0)
-			: new Version(progress.version);
+		var thisVersion = ParseVersion(version);
+		var otherVersion = ParseVersion(progress.version);
 		this.version = otherVersion > thisVersion ? thisVersion.ToString() : otherVersion.ToString();
 		this.deadBlots = Math.Max(this.deadBlots, progress.deadBlots);
 		this.collectedBlots = Math.Max(this.collectedBlots, progress.collectedBlots);
@@ -137,6 +133,13 @@ public class UserProgress
 				}
 			}
 		}
+	}
+
+	private static Version ParseVersion(string version)
+	{
+		return (version == null || version == "1" || version == "0")
+			? new Version(1, 0)
+			: new Version(version);
 	}
 
 	public JSONObject ToJSONObject()
